@@ -1,7 +1,7 @@
-using WelreRix.Annotations;
-using WelreRix.Requests;
-using WelreRix.Requests.Backend;
-using WelreRix.Services.Mobile;
+using APay.Annotations;
+using APay.Requests;
+using APay.Requests.Backend;
+using APay.Services.Mobile;
 using ApplicationCore.Common;
 using Logger_.NET_;
 using Microsoft.AspNetCore.Mvc;

@@ -1,8 +1,8 @@
-using WelreRix.Annotations;
-using WelreRix.Requests;
-using WelreRix.Requests.Backend;
-using WelreRix.Requests.Mobile;
-using WelreRix.Services.Mobile;
+using APay.Annotations;
+using APay.Requests;
+using APay.Requests.Backend;
+using APay.Requests.Mobile;
+using APay.Services.Mobile;
 using Logger_.NET_;
 using Microsoft.AspNetCore.Mvc;
 using System.Security.Principal;

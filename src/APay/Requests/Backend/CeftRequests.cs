@@ -1,0 +1,24 @@
+using ApplicationCore.Common;
+
+namespace APay.Requests.Backend
+{
+    public class GetCeftTransactionsRequest : BaseRequest
+    {
+    }
+
+    public class CeftTransactionRefundRequest : BaseRequest
+    {
+    }
+
+    public class CEFTManualFundTransferRequest : BaseRequest
+    {
+    }
+
+    public class CeftHoldTransactionRequest : BaseRequest
+    {
+    }
+
+    public class CEFTTransactionRequest : BaseRequest
+    {
+    }
+}

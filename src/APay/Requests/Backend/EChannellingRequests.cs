@@ -1,0 +1,8 @@
+using ApplicationCore.Common;
+
+namespace APay.Requests.Backend
+{
+    public class EchannellingTransactionsRequest : BaseRequest
+    {
+    }
+}

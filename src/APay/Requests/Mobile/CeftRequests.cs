@@ -1,0 +1,24 @@
+using ApplicationCore.Common;
+
+namespace APay.Requests.Mobile
+{
+    public class CeftGetApproximatesRequest : BaseRequest
+    {
+    }
+
+    public class MobileCEFTPaymentRequest : BaseRequest
+    {
+    }
+
+    public class GetFinalTransactionStatusRequest : BaseRequest
+    {
+    }
+
+    public class CeftRequestForRefundRequest : BaseRequest
+    {
+    }
+
+    public class CeftChangeBeneficiaryRequest : BaseRequest
+    {
+    }
+}

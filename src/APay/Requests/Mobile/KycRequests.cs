@@ -1,0 +1,8 @@
+using ApplicationCore.Common;
+
+namespace APay.Requests.Mobile
+{
+    public class KycReSubmitRequest : BaseRequest
+    {
+    }
+}

@@ -1,0 +1,72 @@
+using System.ComponentModel.DataAnnotations;
+using ApplicationCore.Common;
+
+namespace APay.Requests.Mobile
+{
+    public interface IKycImages
+    {
+        string front_image { get; }
+        string back_image { get; }
+        string selfie_image { get; }
+    }
+
+    public class MobileCheckUniqueFieldsRequest : BaseRequest
+    {
+        public string Username { get; set; }
+        public string email { get; set; }
+        public string dial_code { get; set; }
+        public string phone_no { get; set; }
+    }
+
+    public class MobileCheckUserStatusRequest : BaseRequest
+    {
+        public string Username { get; set; }
+    }
+
+    public class MobileRegisterRequest : MobileCheckUniqueFieldsRequest, IKycImages
+    {
+        public string first_name { get; set; }
+        public string last_name { get; set; }
+        public string address_line1 { get; set; }
+        public string address_line2 { get; set; }
+        public string city { get; set; }
+        public string country { get; set; }
+        public string default_language { get; set; }
+        [Required]
+        public string pin { get; set; }
+        public long security_question_id { get; set; }
+        [Required]
+        public string security_answer { get; set; }
+        public string DeviceUuid { get; set; }
+        // KYC documents, base64.
+        [Required]
+        public string front_image { get; set; }
+        [Required]
+        public string back_image { get; set; }
+        [Required]
+        public string selfie_image { get; set; }
+    }
+
+    public class MobileInitialPINChangeRequest : BaseRequest
+    {
+        public string email { get; set; }
+    }
+
+    public class MobilePINChangeRequest1 : MobileInitialPINChangeRequest
+    {
+    }
+
+    public class MobilePINChangeRequest2 : BaseRequest
+    {
+        public string old_pin { get; set; }
+        public string new_pin { get; set; }
+    }
+
+    public class MobilePINChangeRequest3 : MobileInitialPINChangeRequest
+    {
+        public string reference { get; set; }
+        public string otp { get; set; }
+        public string security_answer { get; set; }
+        public string new_pin { get; set; }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Net;
+using ApplicationCore.Common;
+using ApplicationCore.Common.Data;
+using ApplicationCore.Common.Utils;
+using ApplicationCore.Persistence;
+using APay.Common;
+using APay.DTOs;
+using APay.Requests.Backend;
+using Microsoft.EntityFrameworkCore;
+
+namespace APay.Services.Backend
+{
+    public interface IAuthService
+    {
+        Task<BaseResponse> Authenticate(AuthenticateRequest request);
+        Task<BaseResponse> RefreshJwtToken(BaseRequest request);
+    }
+
+    public class AuthService : IAuthService
+    {
+        private readonly APayContext _db;
+        private readonly IConfiguration _configuration;
+
+        public AuthService(APayContext db, IConfiguration configuration)
+        {
+            _db = db;
+            _configuration = configuration;
+        }
+
+        public async Task<BaseResponse> Authenticate(AuthenticateRequest request)
+        {
+            var user = await _db.BackendUsers.FirstOrDefaultAsync(x => x.username == request.Username);
+            if (user == null || !SupportUtils.VerifyHash(request.password, user.password))
+            {
+                return BaseResponse.Error("Invalid username or password", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            }
+            return await Login(user);
+        }
+
+        public async Task<BaseResponse> RefreshJwtToken(BaseRequest request)
+        {
+            return await Login(await _db.BackendUsers.FindAsync(request.Auth.id));
+        }
+
+        private async Task<BaseResponse> Login(BackendUser user)
+        {
+            if (user == null)
+            {
+                return BaseResponse.Error("Unknown user", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            }
+            if (user.disabled || user.status != Status.APPROVED)
+            {
+                return BaseResponse.Error("User is disabled or not approved", ResponseCode.E_2003, HttpStatusCode.Forbidden);
+            }
+            var role = await _db.Roles.FindAsync(user.role_id);
+            var auth = new Auth { id = user.id, Username = user.username, type = Auth.BACKEND };
+            return BaseResponse.Success(new LoginDto
+            {
+                token = SupportUtils.CreateToken(auth, _configuration["SecretKey"]),
+                username = user.username,
+                name = user.name,
+                role = role?.name,
+                permissions = role?.permissions.Split(',') ?? Array.Empty<string>()
+            });
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using ApplicationCore.Common;
+using APay.Requests.Backend;
+using APay.Requests.Mobile;
+
+namespace APay.Services.Mobile
+{
+    public interface INotificationsService
+    {
+        Task<BaseResponse> GetNotificationByCountry(NotificationGetByCountryRequest request);
+        Task<BaseResponse> List(BaseRequest request);
+        Task<BaseResponse> Save(NotificationSaveRequest request);
+        Task<BaseResponse> GetInitialCreateData(BaseRequest request);
+        Task<BaseResponse> GetForEdit(GetItemForEditRequest request);
+        Task<BaseResponse> Edit(NotificationEditRequest request);
+        Task<BaseResponse> Approval(ApprovalRequest request);
+    }
+}

@@ -1,0 +1,11 @@
+using ApplicationCore.Common;
+using APay.Requests.Backend;
+using APay.Requests.Mobile;
+
+namespace APay.Services
+{
+    public interface INotificationService
+    {
+        Task<BaseResponse> CardPaymentNotification(CardPaymentNotificationRequest request);
+    }
+}

@@ -1,0 +1,33 @@
+using Microsoft.EntityFrameworkCore;
+
+namespace ApplicationCore.Persistence
+{
+    public class APayContext : DbContext
+    {
+        public APayContext(DbContextOptions<APayContext> options) : base(options)
+        {
+        }
+
+        public DbSet<BackendUser> BackendUsers { get; set; }
+        public DbSet<Role> Roles { get; set; }
+        public DbSet<ActivityLog> ActivityLogs { get; set; }
+        public DbSet<Sequence> Sequences { get; set; }
+        public DbSet<Country> Countries { get; set; }
+        public DbSet<Currency> Currencies { get; set; }
+        public DbSet<SecurityQuestion> SecurityQuestions { get; set; }
+        public DbSet<Configuration> Configurations { get; set; }
+        public DbSet<AppUser> AppUsers { get; set; }
+        public DbSet<Kyc> Kycs { get; set; }
+        public DbSet<Device> Devices { get; set; }
+        public DbSet<OneTimeCode> OneTimeCodes { get; set; }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<BackendUser>().HasIndex(x => x.username).IsUnique();
+            modelBuilder.Entity<AppUser>().HasIndex(x => x.username).IsUnique();
+            modelBuilder.Entity<Sequence>().HasKey(x => x.name);
+            modelBuilder.Entity<Configuration>().HasKey(x => x.key);
+            modelBuilder.Entity<OneTimeCode>().HasIndex(x => x.reference).IsUnique();
+        }
+    }
+}
