@@ -1,6 +1,7 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using ApplicationCore.Persistence;
+using APay.Common;
 using Microsoft.EntityFrameworkCore;
 
 namespace APay
@@ -19,6 +20,7 @@ namespace APay
         {
             services.AddDbContext<APayContext>(options => options.UseSqlite(configuration.GetConnectionString("APay")));
             services.AddHttpClient();
+            services.AddScoped<MakerChecker>();
             // Every class with an interface named I<class> is a service.
             foreach (var type in typeof(APayExtensions).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
             {

@@ -20,6 +20,20 @@ namespace ApplicationCore.Persistence
         public DbSet<Kyc> Kycs { get; set; }
         public DbSet<Device> Devices { get; set; }
         public DbSet<OneTimeCode> OneTimeCodes { get; set; }
+        public DbSet<Bank> Banks { get; set; }
+        public DbSet<Branch> Branches { get; set; }
+        public DbSet<AppVersion> AppVersions { get; set; }
+        public DbSet<IPGProvider> IPGProviders { get; set; }
+        public DbSet<IPGCurrency> IPGCurrencies { get; set; }
+        public DbSet<Advertisement> Advertisements { get; set; }
+        public DbSet<News> News { get; set; }
+        public DbSet<Notification> Notifications { get; set; }
+        public DbSet<Card> Cards { get; set; }
+        public DbSet<Beneficiary> Beneficiaries { get; set; }
+        public DbSet<Transaction> Transactions { get; set; }
+        public DbSet<SavedBiller> SavedBillers { get; set; }
+        public DbSet<Patient> Patients { get; set; }
+        public DbSet<Report> Reports { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -28,6 +42,7 @@ namespace ApplicationCore.Persistence
             modelBuilder.Entity<Sequence>().HasKey(x => x.name);
             modelBuilder.Entity<Configuration>().HasKey(x => x.key);
             modelBuilder.Entity<OneTimeCode>().HasIndex(x => x.reference).IsUnique();
+            modelBuilder.Entity<Transaction>().HasIndex(x => x.reference).IsUnique();
         }
     }
 }

@@ -140,4 +140,183 @@ namespace ApplicationCore.Persistence
         public DateTime expires_at { get; set; }
         public bool used { get; set; }
     }
+
+    public class Bank : IApprovable
+    {
+        public long id { get; set; }
+        public string bank_name { get; set; }
+        public string bank_code { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class Branch : IApprovable
+    {
+        public long id { get; set; }
+        public long bank_id { get; set; }
+        public string branch_name { get; set; }
+        public string branch_code { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class AppVersion : IApprovable
+    {
+        public long id { get; set; }
+        public string platform { get; set; }
+        public string version { get; set; }
+        public bool force_update { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class IPGProvider : IApprovable
+    {
+        public long id { get; set; }
+        public string name { get; set; }
+        public string code { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    // rate: LKR per unit of the currency; fee_percent: charged on the card amount.
+    public class IPGCurrency : IApprovable
+    {
+        public long id { get; set; }
+        public long provider_id { get; set; }
+        public string currency_code { get; set; }
+        public decimal rate { get; set; }
+        public decimal fee_percent { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class Advertisement : IApprovable
+    {
+        public long id { get; set; }
+        public string title { get; set; }
+        public string country { get; set; }
+        public string image { get; set; }
+        public string url { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class News : IApprovable
+    {
+        public long id { get; set; }
+        public string title { get; set; }
+        public string content { get; set; }
+        public string country { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class Notification : IApprovable
+    {
+        public long id { get; set; }
+        public string title { get; set; }
+        public string message { get; set; }
+        public string country { get; set; }
+        public bool disabled { get; set; }
+        public string status { get; set; }
+        public string remark { get; set; }
+        public string created_by { get; set; }
+        public string approved_by { get; set; }
+    }
+
+    public class Card
+    {
+        public const string ACTIVE = "ACTIVE";
+
+        public long id { get; set; }
+        public long user_id { get; set; }
+        public long provider_id { get; set; }
+        public string token { get; set; }
+        public string masked_number { get; set; }
+        public string expiry { get; set; }
+        public string status { get; set; }
+        public DateTime created_at { get; set; } = DateTime.Now;
+    }
+
+    public class Beneficiary
+    {
+        public long id { get; set; }
+        public long user_id { get; set; }
+        public string name { get; set; }
+        public long bank_id { get; set; }
+        public long branch_id { get; set; }
+        public string account_no { get; set; }
+        public string nickname { get; set; }
+    }
+
+    // One payment of any kind: amount is in LKR, card_amount and fee in the card currency; details holds the kind's own fields as JSON.
+    public class Transaction
+    {
+        public long id { get; set; }
+        public string reference { get; set; }
+        public string type { get; set; }
+        public long user_id { get; set; }
+        public long card_id { get; set; }
+        public decimal amount { get; set; }
+        public string currency { get; set; }
+        public decimal card_amount { get; set; }
+        public decimal fee { get; set; }
+        public string status { get; set; }
+        public string ipg_reference { get; set; }
+        public string host_reference { get; set; }
+        public string details { get; set; }
+        public string remark { get; set; }
+        public DateTime created_at { get; set; } = DateTime.Now;
+        public DateTime updated_at { get; set; } = DateTime.Now;
+    }
+
+    public class SavedBiller
+    {
+        public long id { get; set; }
+        public long user_id { get; set; }
+        public string biller_code { get; set; }
+        public string account_no { get; set; }
+        public string nickname { get; set; }
+    }
+
+    public class Patient
+    {
+        public long id { get; set; }
+        public long user_id { get; set; }
+        public string name { get; set; }
+        public string phone { get; set; }
+        public string email { get; set; }
+        public string nic { get; set; }
+    }
+
+    public class Report
+    {
+        public long id { get; set; }
+        public string type { get; set; }
+        public DateTime from_date { get; set; }
+        public DateTime to_date { get; set; }
+        public string content { get; set; }
+        public string created_by { get; set; }
+        public DateTime created_at { get; set; } = DateTime.Now;
+    }
 }

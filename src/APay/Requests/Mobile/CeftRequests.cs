@@ -10,10 +10,6 @@ namespace APay.Requests.Mobile
     {
     }
 
-    public class GetFinalTransactionStatusRequest : BaseRequest
-    {
-    }
-
     public class CeftRequestForRefundRequest : BaseRequest
     {
     }
