@@ -21,6 +21,7 @@ namespace APay
             services.AddDbContext<APayContext>(options => options.UseSqlite(configuration.GetConnectionString("APay")));
             services.AddHttpClient();
             services.AddScoped<MakerChecker>();
+            services.AddScoped<HostClient>();
             // Every class with an interface named I<class> is a service.
             foreach (var type in typeof(APayExtensions).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
             {

@@ -11,6 +11,7 @@ namespace Hosts
         {
             var app = WebApplication.CreateBuilder(args).Build();
             app.MapSms();
+            app.MapIpg();
             return app;
         }
     }

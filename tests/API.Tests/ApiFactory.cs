@@ -8,6 +8,10 @@ using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Hosts;
+using ApplicationCore.Common;
+using ApplicationCore.Common.Utils;
+using ApplicationCore.Persistence;
+using Microsoft.Extensions.Configuration;
 
 namespace API.Tests
 {
@@ -32,8 +36,9 @@ namespace API.Tests
                 builder.UseSetting("ConnectionStrings:APay", $"Data Source={Folder}/apay.db;Pooling=false");
                 builder.UseSetting("UploadPath", $"{Folder}/uploads");
                 builder.UseSetting("Smtp:PickupDirectory", $"{Folder}/mail");
+                builder.UseUrls($"http://127.0.0.1:{port}");
             });
-            _factory.UseKestrel(port);
+            _factory.UseKestrel();
         }
 
         private static int FreePort()
@@ -61,7 +66,7 @@ namespace API.Tests
 
         public HttpClient CreateClient(Action<IServiceCollection> replace = null)
         {
-            return replace == null ? _factory.CreateClient() : _factory.WithWebHostBuilder(b => b.ConfigureTestServices(replace)).CreateClient();
+            return replace == null ? _factory.CreateClient() : _factory.WithWebHostBuilder(b => b.ConfigureTestServices(replace).UseUrls($"http://127.0.0.1:{FreePort()}")).CreateClient();
         }
 
         public async Task<(int Status, JsonElement Body)> Post(string url, object body, string token = null)
@@ -77,6 +82,26 @@ namespace API.Tests
         {
             var (_, body) = await Post("/api/Auth", new { Username = username, password });
             return body.GetProperty("data").GetProperty("token").GetString();
+        }
+
+        // An approved app user, straight in the database, and its app token.
+        public string AppUserToken(string username)
+        {
+            using var scope = Services.CreateScope();
+            var db = scope.ServiceProvider.GetRequiredService<APayContext>();
+            var user = db.AppUsers.Add(new AppUser { username = username, email = $"{username}@test.local", country = "AU", status = "APPROVED", pin = SupportUtils.Hash("1234") }).Entity;
+            db.SaveChanges();
+            var auth = new Auth { id = user.id, Username = username, type = Auth.MOBILE };
+            return SupportUtils.CreateToken(auth, Services.GetRequiredService<IConfiguration>()["SecretKey"]);
+        }
+
+        // Adds a card as the app does: the add-card page on the gateway, whose webhook reaches the API.
+        public async Task<(int Status, JsonElement Body)> AddCard(string token, string number = "4111111111111111")
+        {
+            var (_, payload) = await Post("/api/Mobile/ipg/addCardPayload", new { }, token);
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["card_number"] = number, ["expiry"] = "12/29" });
+            var response = await new HttpClient().PostAsync(payload.GetProperty("data").GetProperty("url").GetString() + "/complete", form);
+            return ((int)response.StatusCode, JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement);
         }
 
         public void Dispose()

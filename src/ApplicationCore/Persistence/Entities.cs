@@ -1,3 +1,5 @@
+using System.Text.Json.Serialization;
+
 namespace ApplicationCore.Persistence
 {
     // A row that goes through maker-checker approval.
@@ -247,10 +249,13 @@ namespace ApplicationCore.Persistence
     public class Card
     {
         public const string ACTIVE = "ACTIVE";
+        public const string DELETED = "DELETED";
 
         public long id { get; set; }
         public long user_id { get; set; }
         public long provider_id { get; set; }
+        // The gateway's token: it never leaves the API.
+        [JsonIgnore]
         public string token { get; set; }
         public string masked_number { get; set; }
         public string expiry { get; set; }

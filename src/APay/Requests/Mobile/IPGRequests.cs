@@ -4,5 +4,6 @@ namespace APay.Requests.Mobile
 {
     public class DeleteCardRequest : BaseRequest
     {
+        public long card_id { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Http.Json;
 using System.Text.Json;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
@@ -7,7 +6,6 @@ using ApplicationCore.Persistence;
 using APay.Common;
 using APay.Requests.Mobile;
 using APay.Services.Backend;
-using Logger_.NET_;
 using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Mobile
@@ -18,17 +16,15 @@ namespace APay.Services.Mobile
     {
         protected readonly APayContext _db;
         protected readonly IConfiguration _configuration;
-        protected readonly HttpClient _http;
+        protected readonly HostClient _hosts;
         protected readonly ISequenceGenerator _sequence;
-        protected readonly Log _log;
 
-        protected PaymentServiceBase(APayContext db, IConfiguration configuration, IHttpClientFactory http, ISequenceGenerator sequence, Log log)
+        protected PaymentServiceBase(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence)
         {
             _db = db;
             _configuration = configuration;
-            _http = http.CreateClient();
+            _hosts = hosts;
             _sequence = sequence;
-            _log = log;
         }
 
         // "ceft", "bill", "thyaga" or "echannelling": the Transaction.type and the callback's type.
@@ -84,11 +80,11 @@ namespace APay.Services.Mobile
             if (threeDS)
             {
                 var returnUrl = $"{_configuration["PublicUrl"]}api/Transaction/paymentCallback3DS?type={Type}&id={tran.id}&uid={tran.user_id}";
-                var page = await PostHost("Ipg", "3ds", new { charge.token, charge.amount, charge.currency, charge.reference, return_url = returnUrl });
+                var page = await _hosts.Post("Ipg", "3ds", new { charge.token, charge.amount, charge.currency, charge.reference, return_url = returnUrl });
                 tran.ipg_reference = page?.GetProperty("id").GetString();
                 return await Save(tran, page == null ? Status.FAILED : Status.PENDING, new { tran.id, tran.reference, url = page?.GetProperty("url").GetString() });
             }
-            var paid = await PostHost("Ipg", "charge", charge);
+            var paid = await _hosts.Post("Ipg", "charge", charge);
             tran.ipg_reference = paid?.GetProperty("id").GetString();
             return paid == null ? await Save(tran, Status.FAILED, tran) : await Complete(tran);
         }
@@ -105,7 +101,7 @@ namespace APay.Services.Mobile
             {
                 return BaseResponse.Error("Transaction is not waiting for this payment", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
             }
-            var payment = await GetHost("Ipg", $"payments/{tran.ipg_reference}");
+            var payment = await _hosts.Get("Ipg", $"payments/{tran.ipg_reference}");
             if (payment?.GetProperty("status").GetString() != "APPROVED")
             {
                 return await Save(tran, Status.FAILED, tran);
@@ -139,33 +135,6 @@ namespace APay.Services.Mobile
         protected async Task<BaseResponse> List(string status)
         {
             return BaseResponse.Success(await _db.Transactions.Where(x => x.type == Type && (status == null || x.status == status)).OrderByDescending(x => x.id).ToListAsync());
-        }
-
-        // Calls an outside host (a Hosts:* base URL): its JSON answer, or null when it refused or failed.
-        protected async Task<JsonElement?> PostHost(string host, string path, object body)
-        {
-            return await CallHost(host, path, () => _http.PostAsJsonAsync($"{_configuration[$"Hosts:{host}"]}/{path}", body));
-        }
-
-        protected async Task<JsonElement?> GetHost(string host, string path)
-        {
-            return await CallHost(host, path, () => _http.GetAsync($"{_configuration[$"Hosts:{host}"]}/{path}"));
-        }
-
-        private async Task<JsonElement?> CallHost(string host, string path, Func<Task<HttpResponseMessage>> call)
-        {
-            try
-            {
-                var response = await call();
-                var text = await response.Content.ReadAsStringAsync();
-                _log.Info($"{host} {path} {(int)response.StatusCode}", text);
-                return response.IsSuccessStatusCode ? JsonDocument.Parse(text).RootElement : null;
-            }
-            catch (HttpRequestException ex)
-            {
-                _log.Error($"{host} {path}", ex);
-                return null;
-            }
         }
     }
 }
