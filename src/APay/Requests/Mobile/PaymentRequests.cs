@@ -21,4 +21,104 @@ namespace APay.Requests.Mobile
     {
         public long id { get; set; }
     }
+
+    public class BeneficiaryCreateRequest : BaseRequest
+    {
+    }
+
+    public class BeneficiaryEditRequest : BaseRequest
+    {
+    }
+
+    public class BeneficiaryDeleteRequest : BaseRequest
+    {
+    }
+
+    public class CeftGetApproximatesRequest : BaseRequest
+    {
+    }
+
+    public class MobileCEFTPaymentRequest : BaseRequest
+    {
+    }
+
+    public class CeftRequestForRefundRequest : BaseRequest
+    {
+    }
+
+    public class CeftChangeBeneficiaryRequest : BaseRequest
+    {
+    }
+
+    public class MobileGetBillersRequest : BaseRequest
+    {
+    }
+
+    public class MobileBillerAccountValidateRequest : BaseRequest
+    {
+    }
+
+    public class BillerGetApproximatesRequest : BaseRequest
+    {
+    }
+
+    public class MobileBillPaymentRequest : BaseRequest
+    {
+    }
+
+    public class BillerSaveRequest : BaseRequest
+    {
+    }
+
+    public class BillerUpdateRequest : BaseRequest
+    {
+    }
+
+    public class BillerDeleteRequest : BaseRequest
+    {
+    }
+
+    public class ThyagaGetApproximatesRequest : BaseRequest
+    {
+    }
+
+    public class ThyagaPlaceOrderRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingDoctorListRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingSessionsRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingGetAppointmentDataRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingGetApproxymateRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingBookingRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingSavePatientRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingEditPatientRequest : BaseRequest
+    {
+    }
+
+    public class EChannellingDeletePatientRequest : BaseRequest
+    {
+    }
+
+    public class MobileGetTranHistoryRequest : BaseRequest
+    {
+    }
 }

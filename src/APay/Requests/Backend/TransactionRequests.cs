@@ -21,4 +21,16 @@ namespace APay.Requests.Backend
     public class CEFTTransactionRequest : BaseRequest
     {
     }
+
+    public class BillerGetTransactionsRequest : BaseRequest
+    {
+    }
+
+    public class ThyagaGetTransactionsRequest : BaseRequest
+    {
+    }
+
+    public class EchannellingTransactionsRequest : BaseRequest
+    {
+    }
 }

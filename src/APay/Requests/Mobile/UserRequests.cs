@@ -3,6 +3,21 @@ using ApplicationCore.Common;
 
 namespace APay.Requests.Mobile
 {
+    public class MobileAuthRequest : BaseRequest
+    {
+        public string Username { get; set; }
+        public string pin { get; set; }
+        public string DeviceUuid { get; set; }
+        public bool IsBiometric { get; set; }
+        // Base64 signature over the username by the device's biometric key.
+        public string signature { get; set; }
+    }
+
+    public class MobileValidatePinRequest : BaseRequest
+    {
+        public string pin { get; set; }
+    }
+
     public interface IKycImages
     {
         string front_image { get; }
@@ -68,5 +83,68 @@ namespace APay.Requests.Mobile
         public string otp { get; set; }
         public string security_answer { get; set; }
         public string new_pin { get; set; }
+    }
+
+    public class OTPTokenRequest : BaseRequest
+    {
+    }
+
+    public class MobileOtpRequest1 : BaseRequest
+    {
+    }
+
+    public class MobileOtpRequest2 : BaseRequest
+    {
+    }
+
+    public class MobileOtpVerificationRequest : BaseRequest
+    {
+    }
+
+    public class MobileSaveDeviceRequest : BaseRequest
+    {
+    }
+
+    public class MobileDeviceCheckRequest : BaseRequest
+    {
+    }
+
+    public class MobileSaveDeviceKeysRequest : BaseRequest
+    {
+    }
+
+    public class KycReSubmitRequest : BaseRequest
+    {
+    }
+
+    public class MobileVersionCheckRequest : BaseRequest
+    {
+    }
+
+    public class IPGProviderGetAllRequest : BaseRequest
+    {
+    }
+
+    public class DeleteCardRequest : BaseRequest
+    {
+        public long card_id { get; set; }
+    }
+
+    public class AdvertisementGetByCountryRequest : BaseRequest
+    {
+    }
+
+    public class NewsGetRequest : BaseRequest
+    {
+    }
+
+    public class NotificationGetByCountryRequest : BaseRequest
+    {
+    }
+
+    public class CardPaymentNotificationRequest : BaseRequest
+    {
+        public string ChannelID { get; set; }
+        public long TranID { get; set; }
     }
 }

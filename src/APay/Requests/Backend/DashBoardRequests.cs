@@ -1,8 +1,0 @@
-using ApplicationCore.Common;
-
-namespace APay.Requests.Backend
-{
-    public class DashboardGetTransactionRequest : BaseRequest
-    {
-    }
-}

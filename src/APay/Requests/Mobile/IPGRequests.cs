@@ -1,9 +1,0 @@
-using ApplicationCore.Common;
-
-namespace APay.Requests.Mobile
-{
-    public class DeleteCardRequest : BaseRequest
-    {
-        public long card_id { get; set; }
-    }
-}

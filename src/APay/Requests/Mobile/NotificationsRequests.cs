@@ -1,8 +1,0 @@
-using ApplicationCore.Common;
-
-namespace APay.Requests.Mobile
-{
-    public class NotificationGetByCountryRequest : BaseRequest
-    {
-    }
-}
