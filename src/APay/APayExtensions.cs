@@ -22,6 +22,7 @@ namespace APay
             services.AddHttpClient();
             services.AddScoped<MakerChecker>();
             services.AddScoped<HostClient>();
+            services.AddScoped<Messenger>();
             // Every class with an interface named I<class> is a service.
             foreach (var type in typeof(APayExtensions).Assembly.GetTypes().Where(t => t.IsClass && !t.IsAbstract))
             {

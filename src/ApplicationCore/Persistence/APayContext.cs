@@ -39,6 +39,7 @@ namespace ApplicationCore.Persistence
         {
             modelBuilder.Entity<BackendUser>().HasIndex(x => x.username).IsUnique();
             modelBuilder.Entity<AppUser>().HasIndex(x => x.username).IsUnique();
+            modelBuilder.Entity<Kyc>().HasIndex(x => x.user_id).IsUnique();
             modelBuilder.Entity<Sequence>().HasKey(x => x.name);
             modelBuilder.Entity<Configuration>().HasKey(x => x.key);
             modelBuilder.Entity<OneTimeCode>().HasIndex(x => x.reference).IsUnique();

@@ -95,8 +95,10 @@ namespace ApplicationCore.Persistence
         public string city { get; set; }
         public string country { get; set; }
         public string default_language { get; set; }
+        [JsonIgnore]
         public string pin { get; set; }
         public long security_question_id { get; set; }
+        [JsonIgnore]
         public string security_answer { get; set; }
         public bool disabled { get; set; }
         public bool hold { get; set; }

@@ -82,26 +82,37 @@ namespace APay.Requests.Backend
 
     public class GetAllKycsRequest : BaseRequest
     {
+        public string status { get; set; }
     }
 
-    public class UpdateKycStatusRequest : BaseRequest
+    public class UpdateKycStatusRequest : ApprovalRequest
     {
     }
 
     public class KycCreateRequest : BaseRequest
     {
+        public long user_id { get; set; }
+        public string remark { get; set; }
     }
 
     public class AppUserListRequest : BaseRequest
     {
+        public string status { get; set; }
+        public string country { get; set; }
+        public string text { get; set; }
     }
 
     public class AppUserEnableDisableRequest : BaseRequest
     {
+        public long id { get; set; }
+        public bool disabled { get; set; }
     }
 
     public class AppUserHoldRequest : BaseRequest
     {
+        public long id { get; set; }
+        public bool hold { get; set; }
+        public string reason { get; set; }
     }
 
     public class GetHoldUserRequest : BaseRequest

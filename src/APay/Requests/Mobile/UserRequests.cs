@@ -87,34 +87,51 @@ namespace APay.Requests.Mobile
 
     public class OTPTokenRequest : BaseRequest
     {
+        public string DeviceUuid { get; set; }
     }
 
-    public class MobileOtpRequest1 : BaseRequest
+    public class MobileOtpRequest1 : OTPTokenRequest
     {
+        public string token { get; set; }
+        public string dial_code { get; set; }
+        public string phone_no { get; set; }
     }
 
-    public class MobileOtpRequest2 : BaseRequest
+    public class MobileOtpRequest2 : OTPTokenRequest
     {
+        public string token { get; set; }
+        public string email { get; set; }
     }
 
     public class MobileOtpVerificationRequest : BaseRequest
     {
+        public string reference { get; set; }
+        public string otp { get; set; }
     }
 
-    public class MobileSaveDeviceRequest : BaseRequest
+    public class MobileSaveDeviceRequest : MobileDeviceCheckRequest
     {
+        public string platform { get; set; }
+        public string push_token { get; set; }
     }
 
     public class MobileDeviceCheckRequest : BaseRequest
     {
+        public string DeviceUuid { get; set; }
+        public string Username { get; set; }
     }
 
-    public class MobileSaveDeviceKeysRequest : BaseRequest
+    public class MobileSaveDeviceKeysRequest : MobileDeviceCheckRequest
     {
+        public string pin { get; set; }
+        public string public_key { get; set; }
     }
 
-    public class KycReSubmitRequest : BaseRequest
+    public class KycReSubmitRequest : BaseRequest, IKycImages
     {
+        public string front_image { get; set; }
+        public string back_image { get; set; }
+        public string selfie_image { get; set; }
     }
 
     public class MobileVersionCheckRequest : BaseRequest
