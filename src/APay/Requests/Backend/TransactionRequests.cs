@@ -24,6 +24,7 @@ namespace APay.Requests.Backend
 
     public class BillerGetTransactionsRequest : BaseRequest
     {
+        public string status { get; set; }
     }
 
     public class ThyagaGetTransactionsRequest : BaseRequest

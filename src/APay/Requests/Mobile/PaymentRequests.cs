@@ -52,30 +52,39 @@ namespace APay.Requests.Mobile
 
     public class MobileGetBillersRequest : BaseRequest
     {
+        public string category { get; set; }
     }
 
     public class MobileBillerAccountValidateRequest : BaseRequest
     {
+        public string biller_code { get; set; }
+        public string account_no { get; set; }
     }
 
-    public class BillerGetApproximatesRequest : BaseRequest
+    public class BillerGetApproximatesRequest : ApproximatesRequest
     {
     }
 
-    public class MobileBillPaymentRequest : BaseRequest
+    public class MobileBillPaymentRequest : PaymentRequest
     {
+        public string biller_code { get; set; }
+        public string account_no { get; set; }
+        public decimal amount { get; set; }
     }
 
-    public class BillerSaveRequest : BaseRequest
+    public class BillerSaveRequest : MobileBillerAccountValidateRequest
     {
+        public string nickname { get; set; }
     }
 
-    public class BillerUpdateRequest : BaseRequest
+    public class BillerUpdateRequest : BillerSaveRequest
     {
+        public long id { get; set; }
     }
 
     public class BillerDeleteRequest : BaseRequest
     {
+        public long id { get; set; }
     }
 
     public class ThyagaGetApproximatesRequest : BaseRequest
