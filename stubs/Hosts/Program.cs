@@ -12,6 +12,8 @@ namespace Hosts
             var app = WebApplication.CreateBuilder(args).Build();
             app.MapSms();
             app.MapIpg();
+            app.MapThyaga();
+            app.MapEChannelling();
             return app;
         }
     }
