@@ -28,9 +28,11 @@ namespace APay.Requests.Backend
 
     public class ThyagaGetTransactionsRequest : BaseRequest
     {
+        public string status { get; set; }
     }
 
     public class EchannellingTransactionsRequest : BaseRequest
     {
+        public string status { get; set; }
     }
 }

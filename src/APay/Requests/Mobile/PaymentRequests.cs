@@ -78,44 +78,62 @@ namespace APay.Requests.Mobile
     {
     }
 
-    public class ThyagaGetApproximatesRequest : BaseRequest
+    public class ThyagaGetApproximatesRequest : ApproximatesRequest
     {
     }
 
-    public class ThyagaPlaceOrderRequest : BaseRequest
+    public class ThyagaPlaceOrderRequest : PaymentRequest
     {
+        public string product_code { get; set; }
+        public string recipient_name { get; set; }
+        public string recipient_mobile { get; set; }
+        public string message { get; set; }
     }
 
     public class EChannellingDoctorListRequest : BaseRequest
     {
+        public string speciality { get; set; }
+        public string hospital { get; set; }
+        public string name { get; set; }
     }
 
     public class EChannellingSessionsRequest : BaseRequest
     {
+        public long doctor_id { get; set; }
     }
 
     public class EChannellingGetAppointmentDataRequest : BaseRequest
     {
+        public long session_id { get; set; }
     }
 
-    public class EChannellingGetApproxymateRequest : BaseRequest
+    public class EChannellingGetApproxymateRequest : ApproximatesRequest
     {
+        public long session_id { get; set; }
     }
 
-    public class EChannellingBookingRequest : BaseRequest
+    public class EChannellingBookingRequest : PaymentRequest
     {
+        public long session_id { get; set; }
+        public long patient_id { get; set; }
     }
 
     public class EChannellingSavePatientRequest : BaseRequest
     {
+        public string name { get; set; }
+        public string phone { get; set; }
+        public string email { get; set; }
+        public string nic { get; set; }
     }
 
-    public class EChannellingEditPatientRequest : BaseRequest
+    public class EChannellingEditPatientRequest : EChannellingSavePatientRequest
     {
+        public long id { get; set; }
     }
 
     public class EChannellingDeletePatientRequest : BaseRequest
     {
+        public long id { get; set; }
     }
 
     public class MobileGetTranHistoryRequest : BaseRequest
