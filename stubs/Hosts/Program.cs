@@ -13,6 +13,8 @@ namespace Hosts
             app.MapSms();
             app.MapIpg();
             app.MapBiller();
+            app.MapThyaga();
+            app.MapEChannelling();
             return app;
         }
     }
