@@ -32,36 +32,51 @@ namespace APay.Requests.Backend
         public long id { get; set; }
     }
 
-    public class BranchEditRequest : BaseRequest
+    public class BranchEditRequest : BranchCreateRequest
     {
+        public long id { get; set; }
     }
 
     public class BranchCreateRequest : BaseRequest
     {
+        public long bank_id { get; set; }
+        public string branch_name { get; set; }
+        public string branch_code { get; set; }
+        public bool disabled { get; set; }
     }
 
-    public class RoleEditRequest : BaseRequest
+    public class RoleEditRequest : RoleCreateRequest
     {
+        public long id { get; set; }
     }
 
     public class RoleCreateRequest : BaseRequest
     {
+        public string name { get; set; }
+        public string permissions { get; set; }
     }
 
-    public class AppVersionCreateRequest : BaseRequest
+    public class AppVersionCreateRequest : Mobile.MobileVersionCheckRequest
     {
+        public bool force_update { get; set; }
     }
 
     public class IPGProviderEnableDisableRequest : BaseRequest
     {
+        public long id { get; set; }
+        public bool disabled { get; set; }
     }
 
     public class IPGCurrencyListRequest : BaseRequest
     {
+        public long provider_id { get; set; }
     }
 
-    public class IPGCurrencyCreateRequest : BaseRequest
+    public class IPGCurrencyCreateRequest : IPGCurrencyListRequest
     {
+        public string currency_code { get; set; }
+        public decimal rate { get; set; }
+        public decimal fee_percent { get; set; }
     }
 
     public class ActivityLogListRequest : BaseRequest

@@ -119,6 +119,9 @@ namespace APay.Requests.Mobile
 
     public class MobileVersionCheckRequest : BaseRequest
     {
+        public string platform { get; set; }
+        [Required, RegularExpression(@"^\d{1,9}(\.\d{1,9}){1,3}$")]
+        public string version { get; set; }
     }
 
     public class IPGProviderGetAllRequest : BaseRequest

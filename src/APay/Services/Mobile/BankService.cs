@@ -1,16 +1,26 @@
 using ApplicationCore.Common;
+using ApplicationCore.Persistence;
+using APay.Common;
 using APay.Requests.Backend;
-using APay.Requests.Mobile;
+using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services.Mobile
+namespace APay.Services.Mobile;
+
+public interface IBankService
 {
-    public interface IBankService
-    {
-        Task<BaseResponse> List(BaseRequest request);
-        Task<BaseResponse> GetForEdit(GetItemForEditRequest request);
-        Task<BaseResponse> Edit(BankEditRequest request);
-        Task<BaseResponse> Create(BankCreateRequest request);
-        Task<BaseResponse> Approval(ApprovalRequest request);
-        Task<BaseResponse> GetAllBanks(BaseRequest request);
-    }
+    Task<BaseResponse> List(BaseRequest request);
+    Task<BaseResponse> GetForEdit(GetItemForEditRequest request);
+    Task<BaseResponse> Edit(BankEditRequest request);
+    Task<BaseResponse> Create(BankCreateRequest request);
+    Task<BaseResponse> Approval(ApprovalRequest request);
+    Task<BaseResponse> GetAllBanks(BaseRequest request);
+}
+
+public class BankService(APayContext _db, MakerChecker mc) : ApprovableService<Bank>(mc), IBankService
+{
+    public Task<BaseResponse> Edit(BankEditRequest r) => Create(r);
+    // Only an edit r carries an id.
+    public Task<BaseResponse> Create(BankCreateRequest r) => _mc.Save<Bank>(r, (r as BankEditRequest)?.id ?? 0, x => (x.bank_name, x.bank_code, x.disabled) = (r.bank_name, r.bank_code, r.disabled));
+    public async Task<BaseResponse> GetAllBanks(BaseRequest r) => BaseResponse.Success(await _db.Banks.Where(x => x.status == Status.APPROVED && !x.disabled)
+        .Select(b => new { b.id, b.bank_name, b.bank_code, branches = _db.Branches.Where(x => x.bank_id == b.id && x.status == Status.APPROVED && !x.disabled).ToList() }).ToListAsync());
 }
