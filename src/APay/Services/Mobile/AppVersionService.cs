@@ -1,14 +1,28 @@
 using ApplicationCore.Common;
+using ApplicationCore.Persistence;
+using APay.Common;
 using APay.Requests.Backend;
 using APay.Requests.Mobile;
+using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services.Mobile
+namespace APay.Services.Mobile;
+
+public interface IAppVersionService
 {
-    public interface IAppVersionService
+    Task<BaseResponse> List(BaseRequest request);
+    Task<BaseResponse> Create(AppVersionCreateRequest request);
+    Task<BaseResponse> Approval(ApprovalRequest request);
+    Task<BaseResponse> CheckVersion(MobileVersionCheckRequest request);
+}
+
+public class AppVersionService(APayContext _db, MakerChecker mc) : ApprovableService<AppVersion>(mc), IAppVersionService
+{
+    public Task<BaseResponse> Create(AppVersionCreateRequest r) => _mc.Save<AppVersion>(r, 0, x => (x.platform, x.version, x.force_update) = (r.platform, r.version, r.force_update));
+    // Must update if a newer approved version forces it, may if any is newer.
+    public async Task<BaseResponse> CheckVersion(MobileVersionCheckRequest r)
     {
-        Task<BaseResponse> List(BaseRequest request);
-        Task<BaseResponse> Create(AppVersionCreateRequest request);
-        Task<BaseResponse> Approval(ApprovalRequest request);
-        Task<BaseResponse> CheckVersion(MobileVersionCheckRequest request);
+        var all = (await _db.AppVersions.Where(x => x.platform == r.platform && x.status == Status.APPROVED).ToListAsync()).OrderBy(x => Version.Parse(x.version));
+        var newer = all.Where(x => Version.Parse(x.version) > Version.Parse(r.version));
+        return BaseResponse.Success(new { latest = all.LastOrDefault()?.version, must_update = newer.Any(x => x.force_update), may_update = newer.Any() });
     }
 }

@@ -1,15 +1,25 @@
 using ApplicationCore.Common;
+using ApplicationCore.Persistence;
+using APay.Common;
 using APay.Requests.Backend;
 using APay.Requests.Mobile;
+using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services.Mobile
+namespace APay.Services.Mobile;
+
+public interface IIPGProviderService
 {
-    public interface IIPGProviderService
-    {
-        Task<BaseResponse> List(BaseRequest request);
-        Task<BaseResponse> EnableDisable(IPGProviderEnableDisableRequest request);
-        Task<BaseResponse> Approval(ApprovalRequest request);
-        Task<BaseResponse> GetProviderCurrencies();
-        Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest request);
-    }
+    Task<BaseResponse> List(BaseRequest request);
+    Task<BaseResponse> EnableDisable(IPGProviderEnableDisableRequest request);
+    Task<BaseResponse> Approval(ApprovalRequest request);
+    Task<BaseResponse> GetProviderCurrencies();
+    Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest request);
+}
+
+public class IPGProviderService(APayContext _db, MakerChecker mc) : ApprovableService<IPGProvider>(mc), IIPGProviderService
+{
+    public Task<BaseResponse> EnableDisable(IPGProviderEnableDisableRequest r) => _mc.Save<IPGProvider>(r, r.id, x => x.disabled = r.disabled);
+    public async Task<BaseResponse> GetProviderCurrencies() => BaseResponse.Success(await _db.IPGCurrencies.Where(x => x.status == Status.APPROVED && Usable().Any(p => p.id == x.provider_id)).ToListAsync());
+    public async Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest r) => BaseResponse.Success(await Usable().ToListAsync());
+    private IQueryable<IPGProvider> Usable() => _db.IPGProviders.Where(x => x.status == Status.APPROVED && !x.disabled);
 }
