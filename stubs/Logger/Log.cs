@@ -4,45 +4,44 @@
  */
 using System.Text.Json;
 
-namespace Logger_.NET_
+namespace Logger_.NET_;
+
+public class Log
 {
-    public class Log
+    private readonly object _lock = new();
+
+    public string Product { get; set; }
+    public string AppVersion { get; set; }
+    public string Vendor { get; set; }
+    public string LogPath { get; set; }
+
+    public void Info(string title, object data, bool isHeading = false)
     {
-        private readonly object _lock = new();
+        Write(isHeading ? "HEAD" : "INFO", title, data);
+    }
 
-        public string Product { get; set; }
-        public string AppVersion { get; set; }
-        public string Vendor { get; set; }
-        public string LogPath { get; set; }
+    public void Error(string title, Exception ex)
+    {
+        Write("ERROR", title, ex.ToString());
+    }
 
-        public void Info(string title, object data, bool isHeading = false)
+    private void Write(string level, string title, object data)
+    {
+        string text;
+        try
         {
-            Write(isHeading ? "HEAD" : "INFO", title, data);
+            text = data as string ?? JsonSerializer.Serialize(data);
         }
-
-        public void Error(string title, Exception ex)
+        catch (Exception ex)
         {
-            Write("ERROR", title, ex.ToString());
+            // Some objects cannot be serialized; the entry still records what it was.
+            text = $"{data} ({ex.Message})";
         }
-
-        private void Write(string level, string title, object data)
+        var line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} [{Product} {AppVersion} {Vendor}] {title}: {text}{Environment.NewLine}";
+        lock (_lock)
         {
-            string text;
-            try
-            {
-                text = data as string ?? JsonSerializer.Serialize(data);
-            }
-            catch (Exception ex)
-            {
-                // Some objects cannot be serialized; the entry still records what it was.
-                text = $"{data} ({ex.Message})";
-            }
-            var line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} [{Product} {AppVersion} {Vendor}] {title}: {text}{Environment.NewLine}";
-            lock (_lock)
-            {
-                Directory.CreateDirectory(LogPath);
-                File.AppendAllText(Path.Combine(LogPath, $"{DateTime.Now:yyyy-MM-dd}.log"), line);
-            }
+            Directory.CreateDirectory(LogPath);
+            File.AppendAllText(Path.Combine(LogPath, $"{DateTime.Now:yyyy-MM-dd}.log"), line);
         }
     }
 }

@@ -5,45 +5,44 @@ using ApplicationCore.Common.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 
-namespace APay.Annotations
+namespace APay.Annotations;
+
+// Admits a back-office caller and hands its Auth to the action's BaseRequest.
+public class AuthorizeAttribute : ActionFilterAttribute, IAuthorizationFilter
 {
-    // Admits a back-office caller and hands its Auth to the action's BaseRequest.
-    public class AuthorizeAttribute : ActionFilterAttribute, IAuthorizationFilter
+    private readonly string _type;
+
+    public AuthorizeAttribute() : this(Auth.BACKEND)
     {
-        private readonly string _type;
+    }
 
-        public AuthorizeAttribute() : this(Auth.BACKEND)
-        {
-        }
+    protected AuthorizeAttribute(string type)
+    {
+        _type = type;
+    }
 
-        protected AuthorizeAttribute(string type)
+    public void OnAuthorization(AuthorizationFilterContext context)
+    {
+        if ((context.HttpContext.Items[AppExtensions.AUTH_ITEM] as Auth)?.type != _type)
         {
-            _type = type;
-        }
-
-        public void OnAuthorization(AuthorizationFilterContext context)
-        {
-            if ((context.HttpContext.Items[AppExtensions.AUTH_ITEM] as Auth)?.type != _type)
-            {
-                var response = BaseResponse.Error("Unauthorized", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
-                context.Result = new JsonResult(response) { StatusCode = response.StatusCode };
-            }
-        }
-
-        public override void OnActionExecuting(ActionExecutingContext context)
-        {
-            foreach (var request in context.ActionArguments.Values.OfType<BaseRequest>())
-            {
-                request.Auth = (Auth)context.HttpContext.Items[AppExtensions.AUTH_ITEM];
-            }
+            var response = BaseResponse.Error("Unauthorized", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            context.Result = new JsonResult(response) { StatusCode = response.StatusCode };
         }
     }
 
-    // Admits a signed-in app user.
-    public class MobileAuthorizeAttribute : AuthorizeAttribute
+    public override void OnActionExecuting(ActionExecutingContext context)
     {
-        public MobileAuthorizeAttribute() : base(Auth.MOBILE)
+        foreach (var request in context.ActionArguments.Values.OfType<BaseRequest>())
         {
+            request.Auth = (Auth)context.HttpContext.Items[AppExtensions.AUTH_ITEM];
         }
+    }
+}
+
+// Admits a signed-in app user.
+public class MobileAuthorizeAttribute : AuthorizeAttribute
+{
+    public MobileAuthorizeAttribute() : base(Auth.MOBILE)
+    {
     }
 }

@@ -2,52 +2,33 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using Logger_.NET_;
 
-namespace APay.Common
+namespace APay.Common;
+
+// Calls the outside systems at their Hosts:* base URLs and logs each answer.
+public class HostClient(IHttpClientFactory http, IConfiguration _configuration, Log _log)
 {
-    // Calls the outside systems at their Hosts:* base URLs and logs each answer.
-    public class HostClient
+    private readonly HttpClient _http = http.CreateClient();
+
+    // The host's JSON answer, or null when it refused or could not be reached.
+    public async Task<JsonElement?> Post(string host, string path, object body) => await Call(host, path, () => _http.PostAsJsonAsync(Url(host, path), body));
+
+    public async Task<JsonElement?> Get(string host, string path) => await Call(host, path, () => _http.GetAsync(Url(host, path)));
+
+    private string Url(string host, string path) => $"{_configuration[$"Hosts:{host}"]}/{path}";
+
+    private async Task<JsonElement?> Call(string host, string path, Func<Task<HttpResponseMessage>> call)
     {
-        private readonly HttpClient _http;
-        private readonly IConfiguration _configuration;
-        private readonly Log _log;
-
-        public HostClient(IHttpClientFactory http, IConfiguration configuration, Log log)
+        try
         {
-            _http = http.CreateClient();
-            _configuration = configuration;
-            _log = log;
+            var response = await call();
+            var text = await response.Content.ReadAsStringAsync();
+            _log.Info($"{host} {path} {(int)response.StatusCode}", text);
+            return response.IsSuccessStatusCode ? JsonDocument.Parse(text).RootElement : null;
         }
-
-        // The host's JSON answer, or null when it refused or could not be reached.
-        public async Task<JsonElement?> Post(string host, string path, object body)
+        catch (HttpRequestException ex)
         {
-            return await Call(host, path, () => _http.PostAsJsonAsync(Url(host, path), body));
-        }
-
-        public async Task<JsonElement?> Get(string host, string path)
-        {
-            return await Call(host, path, () => _http.GetAsync(Url(host, path)));
-        }
-
-        private string Url(string host, string path)
-        {
-            return $"{_configuration[$"Hosts:{host}"]}/{path}";
-        }
-
-        private async Task<JsonElement?> Call(string host, string path, Func<Task<HttpResponseMessage>> call)
-        {
-            try
-            {
-                var response = await call();
-                var text = await response.Content.ReadAsStringAsync();
-                _log.Info($"{host} {path} {(int)response.StatusCode}", text);
-                return response.IsSuccessStatusCode ? JsonDocument.Parse(text).RootElement : null;
-            }
-            catch (HttpRequestException ex)
-            {
-                _log.Error($"{host} {path}", ex);
-                return null;
-            }
+            _log.Error($"{host} {path}", ex);
+            return null;
         }
     }
 }

@@ -1,27 +1,17 @@
 using System.Net;
 using ApplicationCore.Common.Data;
 
-namespace ApplicationCore.Common
+namespace ApplicationCore.Common;
+
+public class BaseResponse
 {
-    public class BaseResponse
-    {
-        public int StatusCode { get; set; }
-        public string Code { get; set; }
-        public object Data { get; set; }
+    public int StatusCode { get; set; }
+    public string Code { get; set; }
+    public object Data { get; set; }
 
-        public static BaseResponse GenerateResponse(object data, ResponseCode code, HttpStatusCode status)
-        {
-            return new BaseResponse { StatusCode = (int)status, Code = code.ToString(), Data = data };
-        }
+    public static BaseResponse GenerateResponse(object data, ResponseCode code, HttpStatusCode status) => new BaseResponse { StatusCode = (int)status, Code = code.ToString(), Data = data };
 
-        public static BaseResponse Success(object data)
-        {
-            return GenerateResponse(data, ResponseCode.S_1000, HttpStatusCode.OK);
-        }
+    public static BaseResponse Success(object data) => GenerateResponse(data, ResponseCode.S_1000, HttpStatusCode.OK);
 
-        public static BaseResponse Error(string message, ResponseCode code, HttpStatusCode status)
-        {
-            return GenerateResponse(new { Message = message }, code, status);
-        }
-    }
+    public static BaseResponse Error(string message, ResponseCode code, HttpStatusCode status) => GenerateResponse(new { Message = message }, code, status);
 }

@@ -3,32 +3,21 @@ using ApplicationCore.Persistence;
 using APay.Requests.Backend;
 using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services.Backend
+namespace APay.Services.Backend;
+
+public interface IActivityLogService
 {
-    public interface IActivityLogService
+    Task Info(string type, string description, string username);
+    Task<BaseResponse> List(ActivityLogListRequest request);
+}
+
+public class ActivityLogService(APayContext _db) : IActivityLogService
+{
+    public async Task Info(string type, string description, string username)
     {
-        Task Info(string type, string description, string username);
-        Task<BaseResponse> List(ActivityLogListRequest request);
+        _db.ActivityLogs.Add(new ActivityLog { type = type, description = description, username = username });
+        await _db.SaveChangesAsync();
     }
 
-    public class ActivityLogService : IActivityLogService
-    {
-        private readonly APayContext _db;
-
-        public ActivityLogService(APayContext db)
-        {
-            _db = db;
-        }
-
-        public async Task Info(string type, string description, string username)
-        {
-            _db.ActivityLogs.Add(new ActivityLog { type = type, description = description, username = username });
-            await _db.SaveChangesAsync();
-        }
-
-        public async Task<BaseResponse> List(ActivityLogListRequest request)
-        {
-            return BaseResponse.Success(await _db.ActivityLogs.OrderByDescending(x => x.id).ToListAsync());
-        }
-    }
+    public async Task<BaseResponse> List(ActivityLogListRequest request) => BaseResponse.Success(await _db.ActivityLogs.OrderByDescending(x => x.id).ToListAsync());
 }

@@ -8,60 +8,47 @@ using APay.DTOs;
 using APay.Requests.Backend;
 using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services.Backend
+namespace APay.Services.Backend;
+
+public interface IAuthService
 {
-    public interface IAuthService
+    Task<BaseResponse> Authenticate(AuthenticateRequest request);
+    Task<BaseResponse> RefreshJwtToken(BaseRequest request);
+}
+
+public class AuthService(APayContext _db, IConfiguration _configuration) : IAuthService
+{
+    public async Task<BaseResponse> Authenticate(AuthenticateRequest request)
     {
-        Task<BaseResponse> Authenticate(AuthenticateRequest request);
-        Task<BaseResponse> RefreshJwtToken(BaseRequest request);
+        var user = await _db.BackendUsers.FirstOrDefaultAsync(x => x.username == request.Username);
+        if (user == null || !SupportUtils.VerifyHash(request.password, user.password))
+        {
+            return BaseResponse.Error("Invalid username or password", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+        }
+        return await Login(user);
     }
 
-    public class AuthService : IAuthService
+    public async Task<BaseResponse> RefreshJwtToken(BaseRequest request) => await Login(await _db.BackendUsers.FindAsync(request.Auth.id));
+
+    private async Task<BaseResponse> Login(BackendUser user)
     {
-        private readonly APayContext _db;
-        private readonly IConfiguration _configuration;
-
-        public AuthService(APayContext db, IConfiguration configuration)
+        if (user == null)
         {
-            _db = db;
-            _configuration = configuration;
+            return BaseResponse.Error("Unknown user", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
         }
-
-        public async Task<BaseResponse> Authenticate(AuthenticateRequest request)
+        if (user.disabled || user.status != Status.APPROVED)
         {
-            var user = await _db.BackendUsers.FirstOrDefaultAsync(x => x.username == request.Username);
-            if (user == null || !SupportUtils.VerifyHash(request.password, user.password))
-            {
-                return BaseResponse.Error("Invalid username or password", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
-            }
-            return await Login(user);
+            return BaseResponse.Error("User is disabled or not approved", ResponseCode.E_2003, HttpStatusCode.Forbidden);
         }
-
-        public async Task<BaseResponse> RefreshJwtToken(BaseRequest request)
+        var role = await _db.Roles.FindAsync(user.role_id);
+        var auth = new Auth { id = user.id, Username = user.username, type = Auth.BACKEND };
+        return BaseResponse.Success(new LoginDto
         {
-            return await Login(await _db.BackendUsers.FindAsync(request.Auth.id));
-        }
-
-        private async Task<BaseResponse> Login(BackendUser user)
-        {
-            if (user == null)
-            {
-                return BaseResponse.Error("Unknown user", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
-            }
-            if (user.disabled || user.status != Status.APPROVED)
-            {
-                return BaseResponse.Error("User is disabled or not approved", ResponseCode.E_2003, HttpStatusCode.Forbidden);
-            }
-            var role = await _db.Roles.FindAsync(user.role_id);
-            var auth = new Auth { id = user.id, Username = user.username, type = Auth.BACKEND };
-            return BaseResponse.Success(new LoginDto
-            {
-                token = SupportUtils.CreateToken(auth, _configuration["SecretKey"]),
-                username = user.username,
-                name = user.name,
-                role = role?.name,
-                permissions = role?.permissions.Split(',') ?? Array.Empty<string>()
-            });
-        }
+            token = SupportUtils.CreateToken(auth, _configuration["SecretKey"]),
+            username = user.username,
+            name = user.name,
+            role = role?.name,
+            permissions = role?.permissions.Split(',') ?? Array.Empty<string>()
+        });
     }
 }

@@ -8,58 +8,57 @@ using APay.Requests.Backend;
 using APay.Requests.Mobile;
 using APay.Services.Backend;
 
-namespace APay.Services.Mobile
+namespace APay.Services.Mobile;
+
+public interface IThyagaService
 {
-    public interface IThyagaService
+    Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest request);
+    Task<BaseResponse> GetProducts(BaseRequest request);
+    Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest request);
+    Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest request);
+    Task<BaseResponse> GetFinalTransactionStatus(GetFinalTransactionStatusRequest request);
+    Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest request);
+    Task<BaseResponse> PaymentCallback3DS(long id, string input);
+}
+
+public class ThyagaService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : CatalogueService(db, c, h, s), IThyagaService
+{
+    protected override string Type => "thyaga";
+
+    public Task<BaseResponse> GetProducts(BaseRequest r) => Relay("products", r);
+
+    public Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest r) => Approximate(r.provider_id, r.currency, r.amount);
+
+    public Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest r) => Order(r, false);
+
+    public Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest r) => Order(r, true);
+
+    public Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest r) => List(r.status);
+
+    protected override Task<string> Fulfil(Transaction tran) => Deliver(tran, "orders", "voucher_code");
+
+    private Task<BaseResponse> Order(ThyagaPlaceOrderRequest r, bool threeDS) => Priced("product", r, lkr => Pay(r, lkr, new { r.product_code, r.recipient_name, r.recipient_mobile, r.message }, threeDS));
+}
+
+// Shared host steps: Type names the host (keys ignore case).
+public abstract class CatalogueService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : PaymentServiceBase(db, c, h, s)
+{
+    protected async Task<BaseResponse> Relay(string path, object body)
     {
-        Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest request);
-        Task<BaseResponse> GetProducts(BaseRequest request);
-        Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest request);
-        Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest request);
-        Task<BaseResponse> GetFinalTransactionStatus(GetFinalTransactionStatusRequest request);
-        Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest request);
-        Task<BaseResponse> PaymentCallback3DS(long id, string input);
+        var answer = await _hosts.Post(Type, path, body);
+        return answer == null ? BaseResponse.Error($"{Type} failed", ResponseCode.E_2005, HttpStatusCode.UnprocessableEntity) : BaseResponse.Success(answer);
     }
 
-    public class ThyagaService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : CatalogueService(db, c, h, s), IThyagaService
+    protected async Task<BaseResponse> Priced(string path, object body, Func<decimal, Task<BaseResponse>> then)
     {
-        protected override string Type => "thyaga";
-
-        public Task<BaseResponse> GetProducts(BaseRequest r) => Relay("products", r);
-
-        public Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest r) => Approximate(r.provider_id, r.currency, r.amount);
-
-        public Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest r) => Order(r, false);
-
-        public Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest r) => Order(r, true);
-
-        public Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest r) => List(r.status);
-
-        protected override Task<string> Fulfil(Transaction tran) => Deliver(tran, "orders", "voucher_code");
-
-        private Task<BaseResponse> Order(ThyagaPlaceOrderRequest r, bool threeDS) => Priced("product", r, lkr => Pay(r, lkr, new { r.product_code, r.recipient_name, r.recipient_mobile, r.message }, threeDS));
+        var item = await Relay(path, body);
+        return item.StatusCode != 200 ? item : await then(((JsonElement)item.Data).GetProperty("price").GetDecimal());
     }
 
-    // Shared host steps: Type names the host (keys ignore case).
-    public abstract class CatalogueService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : PaymentServiceBase(db, c, h, s)
+    protected async Task<string> Deliver(Transaction tran, string path, string field)
     {
-        protected async Task<BaseResponse> Relay(string path, object body)
-        {
-            var answer = await _hosts.Post(Type, path, body);
-            return answer == null ? BaseResponse.Error($"{Type} failed", ResponseCode.E_2005, HttpStatusCode.UnprocessableEntity) : BaseResponse.Success(answer);
-        }
-
-        protected async Task<BaseResponse> Priced(string path, object body, Func<decimal, Task<BaseResponse>> then)
-        {
-            var item = await Relay(path, body);
-            return item.StatusCode != 200 ? item : await then(((JsonElement)item.Data).GetProperty("price").GetDecimal());
-        }
-
-        protected async Task<string> Deliver(Transaction tran, string path, string field)
-        {
-            var answer = await _hosts.Post(Type, $"{path}/{tran.reference}", JsonDocument.Parse(tran.details).RootElement);
-            tran.remark = answer == null ? $"{Type} failed" : null;
-            return answer?.GetProperty(field).ToString();
-        }
+        var answer = await _hosts.Post(Type, $"{path}/{tran.reference}", JsonDocument.Parse(tran.details).RootElement);
+        tran.remark = answer == null ? $"{Type} failed" : null;
+        return answer?.GetProperty(field).ToString();
     }
 }
