@@ -68,16 +68,25 @@ namespace APay.Requests.Backend
     {
     }
 
-    public class GetSettlementReportRequest : BaseRequest
+    // Whole days: the services include all of to_date.
+    public class DateRangeRequest : BaseRequest
+    {
+        public DateTime from_date { get; set; }
+        public DateTime to_date { get; set; } = DateTime.MaxValue.AddDays(-1);
+    }
+
+    public class GetSettlementReportRequest : DateRangeRequest
     {
     }
 
-    public class ActivityReportRequest : BaseRequest
+    public class ActivityReportRequest : DateRangeRequest
     {
+        public string username { get; set; }
     }
 
-    public class DashboardGetTransactionRequest : BaseRequest
+    public class DashboardGetTransactionRequest : DateRangeRequest
     {
+        public string type { get; set; }
     }
 
     public class GetAllKycsRequest : BaseRequest

@@ -118,7 +118,7 @@ namespace APay.Requests.Mobile
     {
     }
 
-    public class MobileGetTranHistoryRequest : BaseRequest
+    public class MobileGetTranHistoryRequest : Backend.DateRangeRequest
     {
     }
 }
