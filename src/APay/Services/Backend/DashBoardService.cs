@@ -1,3 +1,7 @@
+using ApplicationCore.Persistence;
+using APay.Common;
+using Microsoft.EntityFrameworkCore;
+using static ApplicationCore.Common.BaseResponse;
 using ApplicationCore.Common;
 using APay.Requests.Backend;
 using APay.Requests.Mobile;
@@ -14,5 +18,33 @@ namespace APay.Services.Backend
         Task<BaseResponse> OverallTransactionCounts();
         Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest request);
         Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest request);
+    }
+
+    public class DashBoardService(APayContext db) : IDashBoardService
+    {
+        // Summed in memory: SQLite cannot sum decimals.
+        private Task<List<Transaction>> Load(DashboardGetTransactionRequest r) => db.Transactions
+            .Where(x => new[] { Status.PAID, Status.COMPLETED, Status.ON_HOLD, Status.REFUND_REQUESTED }.Contains(x.status) && (r.type == null || x.type == r.type) && x.created_at >= r.from_date && x.created_at < r.to_date.AddDays(1)).ToListAsync();
+
+        private async Task<BaseResponse> Group(DashboardGetTransactionRequest r, Func<Transaction, string> key) =>
+            Success((await Load(r)).GroupBy(key).Select(g => new { key = g.Key, count = g.Count(), value = g.Sum(x => x.amount) }));
+
+        private static async Task<BaseResponse> Count(IQueryable<string> keys) => Success(await keys.GroupBy(k => k).Select(g => new { key = g.Key, count = g.Count() }).ToListAsync());
+
+        public Task<BaseResponse> TotalCountsAndValues() => TotalTransactionValues(new());
+
+        public Task<BaseResponse> TotalTransactionValues(DashboardGetTransactionRequest r) => Group(r, x => x.type);
+
+        public Task<BaseResponse> GetTotalTransactionsByMonth() => Group(new(), x => x.created_at.ToString("yyyy-MM"));
+
+        public Task<BaseResponse> GetAppUsersByCountry() => Count(db.AppUsers.Select(x => x.country));
+
+        public Task<BaseResponse> CurrencyWiseTransactionValues() => Group(new(), x => x.currency);
+
+        public Task<BaseResponse> OverallTransactionCounts() => Count(db.Transactions.Select(x => x.status));
+
+        public async Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest r) => Success(new { count = (await Load(r)).Count });
+
+        public async Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest r) => Success(new { value = (await Load(r)).Sum(x => x.amount) });
     }
 }
