@@ -52,9 +52,16 @@ namespace APay
             return app;
         }
 
-        // The settlement and status timers come with their jobs; until then nothing runs on a timer.
+        // Each tick asks for yesterday's settlement; the service makes it once.
         public static WebApplication InitializeTimers(this WebApplication app)
         {
+            var every = TimeSpan.Parse(app.Configuration["SettlementInterval"]);
+            var timer = new Timer(state => _ = Task.Run(async () =>
+            {
+                using var scope = app.Services.CreateScope();
+                await scope.ServiceProvider.GetRequiredService<Services.Backend.IReportService>().GenerateCEFTSettlementReport(new());
+            }), null, every, every);
+            app.Lifetime.ApplicationStopping.Register(timer.Dispose);
             return app;
         }
     }
