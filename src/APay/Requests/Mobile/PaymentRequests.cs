@@ -145,7 +145,7 @@ namespace APay.Requests.Mobile
         public long id { get; set; }
     }
 
-    public class MobileGetTranHistoryRequest : BaseRequest
+    public class MobileGetTranHistoryRequest : Backend.DateRangeRequest
     {
     }
 }
