@@ -24,30 +24,40 @@ namespace APay.Requests.Mobile
 
     public class BeneficiaryCreateRequest : BaseRequest
     {
+        public string name { get; set; }
+        public long bank_id { get; set; }
+        public long branch_id { get; set; }
+        public string account_no { get; set; }
+        public string nickname { get; set; }
     }
 
-    public class BeneficiaryEditRequest : BaseRequest
+    public class BeneficiaryEditRequest : BeneficiaryCreateRequest
     {
+        public long id { get; set; }
     }
 
     public class BeneficiaryDeleteRequest : BaseRequest
     {
+        public long id { get; set; }
     }
 
-    public class CeftGetApproximatesRequest : BaseRequest
+    public class CeftGetApproximatesRequest : ApproximatesRequest
     {
     }
 
-    public class MobileCEFTPaymentRequest : BaseRequest
+    public class MobileCEFTPaymentRequest : PaymentRequest
+    {
+        public long beneficiary_id { get; set; }
+        public decimal amount { get; set; }
+    }
+
+    public class CeftRequestForRefundRequest : GetFinalTransactionStatusRequest
     {
     }
 
-    public class CeftRequestForRefundRequest : BaseRequest
+    public class CeftChangeBeneficiaryRequest : GetFinalTransactionStatusRequest
     {
-    }
-
-    public class CeftChangeBeneficiaryRequest : BaseRequest
-    {
+        public long beneficiary_id { get; set; }
     }
 
     public class MobileGetBillersRequest : BaseRequest
