@@ -15,6 +15,7 @@ namespace Hosts
             app.MapBiller();
             app.MapThyaga();
             app.MapEChannelling();
+            app.MapCeft();
             return app;
         }
     }
