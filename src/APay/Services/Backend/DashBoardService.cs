@@ -6,45 +6,44 @@ using ApplicationCore.Common;
 using APay.Requests.Backend;
 using APay.Requests.Mobile;
 
-namespace APay.Services.Backend
+namespace APay.Services.Backend;
+
+public interface IDashBoardService
 {
-    public interface IDashBoardService
-    {
-        Task<BaseResponse> TotalCountsAndValues();
-        Task<BaseResponse> TotalTransactionValues(DashboardGetTransactionRequest request);
-        Task<BaseResponse> GetTotalTransactionsByMonth();
-        Task<BaseResponse> GetAppUsersByCountry();
-        Task<BaseResponse> CurrencyWiseTransactionValues();
-        Task<BaseResponse> OverallTransactionCounts();
-        Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest request);
-        Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest request);
-    }
+    Task<BaseResponse> TotalCountsAndValues();
+    Task<BaseResponse> TotalTransactionValues(DashboardGetTransactionRequest request);
+    Task<BaseResponse> GetTotalTransactionsByMonth();
+    Task<BaseResponse> GetAppUsersByCountry();
+    Task<BaseResponse> CurrencyWiseTransactionValues();
+    Task<BaseResponse> OverallTransactionCounts();
+    Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest request);
+    Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest request);
+}
 
-    public class DashBoardService(APayContext db) : IDashBoardService
-    {
-        // Summed in memory: SQLite cannot sum decimals.
-        private Task<List<Transaction>> Load(DashboardGetTransactionRequest r) => db.Transactions
-            .Where(x => new[] { Status.PAID, Status.COMPLETED, Status.ON_HOLD, Status.REFUND_REQUESTED }.Contains(x.status) && (r.type == null || x.type == r.type) && x.created_at >= r.from_date && x.created_at < r.to_date.AddDays(1)).ToListAsync();
+public class DashBoardService(APayContext db) : IDashBoardService
+{
+    // Summed in memory: SQLite cannot sum decimals.
+    private Task<List<Transaction>> Load(DashboardGetTransactionRequest r) => db.Transactions
+        .Where(x => new[] { Status.PAID, Status.COMPLETED, Status.ON_HOLD, Status.REFUND_REQUESTED }.Contains(x.status) && (r.type == null || x.type == r.type) && x.created_at >= r.from_date && x.created_at < r.to_date.AddDays(1)).ToListAsync();
 
-        private async Task<BaseResponse> Group(DashboardGetTransactionRequest r, Func<Transaction, string> key) =>
-            Success((await Load(r)).GroupBy(key).Select(g => new { key = g.Key, count = g.Count(), value = g.Sum(x => x.amount) }));
+    private async Task<BaseResponse> Group(DashboardGetTransactionRequest r, Func<Transaction, string> key) =>
+        Success((await Load(r)).GroupBy(key).Select(g => new { key = g.Key, count = g.Count(), value = g.Sum(x => x.amount) }));
 
-        private static async Task<BaseResponse> Count(IQueryable<string> keys) => Success(await keys.GroupBy(k => k).Select(g => new { key = g.Key, count = g.Count() }).ToListAsync());
+    private static async Task<BaseResponse> Count(IQueryable<string> keys) => Success(await keys.GroupBy(k => k).Select(g => new { key = g.Key, count = g.Count() }).ToListAsync());
 
-        public Task<BaseResponse> TotalCountsAndValues() => TotalTransactionValues(new());
+    public Task<BaseResponse> TotalCountsAndValues() => TotalTransactionValues(new());
 
-        public Task<BaseResponse> TotalTransactionValues(DashboardGetTransactionRequest r) => Group(r, x => x.type);
+    public Task<BaseResponse> TotalTransactionValues(DashboardGetTransactionRequest r) => Group(r, x => x.type);
 
-        public Task<BaseResponse> GetTotalTransactionsByMonth() => Group(new(), x => x.created_at.ToString("yyyy-MM"));
+    public Task<BaseResponse> GetTotalTransactionsByMonth() => Group(new(), x => x.created_at.ToString("yyyy-MM"));
 
-        public Task<BaseResponse> GetAppUsersByCountry() => Count(db.AppUsers.Select(x => x.country));
+    public Task<BaseResponse> GetAppUsersByCountry() => Count(db.AppUsers.Select(x => x.country));
 
-        public Task<BaseResponse> CurrencyWiseTransactionValues() => Group(new(), x => x.currency);
+    public Task<BaseResponse> CurrencyWiseTransactionValues() => Group(new(), x => x.currency);
 
-        public Task<BaseResponse> OverallTransactionCounts() => Count(db.Transactions.Select(x => x.status));
+    public Task<BaseResponse> OverallTransactionCounts() => Count(db.Transactions.Select(x => x.status));
 
-        public async Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest r) => Success(new { count = (await Load(r)).Count });
+    public async Task<BaseResponse> GetTransactionCount(DashboardGetTransactionRequest r) => Success(new { count = (await Load(r)).Count });
 
-        public async Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest r) => Success(new { value = (await Load(r)).Sum(x => x.amount) });
-    }
+    public async Task<BaseResponse> GetTransactionValue(DashboardGetTransactionRequest r) => Success(new { value = (await Load(r)).Sum(x => x.amount) });
 }
