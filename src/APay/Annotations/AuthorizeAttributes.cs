@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Common.Extensions;
@@ -25,7 +24,7 @@ public class AuthorizeAttribute : ActionFilterAttribute, IAuthorizationFilter
     {
         if ((context.HttpContext.Items[AppExtensions.AUTH_ITEM] as Auth)?.type != _type)
         {
-            var response = BaseResponse.Error("Unauthorized", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            var response = BaseResponse.Error("Unauthorized", ResponseCode.E_2002);
             context.Result = new JsonResult(response) { StatusCode = response.StatusCode };
         }
     }

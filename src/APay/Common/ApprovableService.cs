@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Persistence;
@@ -12,5 +11,5 @@ public abstract class ApprovableService<T>(MakerChecker mc) where T : class, IAp
     public Task<BaseResponse> List(BaseRequest r) => _mc.List<T>(r);
     public Task<BaseResponse> GetForEdit(GetItemForEditRequest r) => _mc.GetForEdit<T>(r);
     public Task<BaseResponse> Approval(ApprovalRequest r) => _mc.Approve<T>(r);
-    protected static BaseResponse Invalid(string message) => BaseResponse.Error(message, ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+    protected static BaseResponse Invalid(string message) => BaseResponse.Error(message, ResponseCode.E_2001);
 }

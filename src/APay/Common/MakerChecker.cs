@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Persistence;
@@ -54,11 +53,11 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         }
         if (row.status != Status.PENDING)
         {
-            return BaseResponse.Error($"{typeof(T).Name} is not pending approval", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error($"{typeof(T).Name} is not pending approval", ResponseCode.E_2001);
         }
         if (row.created_by == request.Auth.Username)
         {
-            return BaseResponse.Error("The maker cannot approve their own change", ResponseCode.E_2003, HttpStatusCode.Forbidden);
+            return BaseResponse.Error("The maker cannot approve their own change", ResponseCode.E_2003);
         }
         row.status = request.approve ? Status.APPROVED : Status.REJECTED;
         row.approved_by = request.Auth.Username;
@@ -68,5 +67,5 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         return BaseResponse.Success(new { row.id, row.status });
     }
 
-    public static BaseResponse NotFound<T>() => BaseResponse.Error($"{typeof(T).Name} not found", ResponseCode.E_2004, HttpStatusCode.NotFound);
+    public static BaseResponse NotFound<T>() => BaseResponse.Error($"{typeof(T).Name} not found", ResponseCode.E_2004);
 }

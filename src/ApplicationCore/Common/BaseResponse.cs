@@ -14,4 +14,14 @@ public class BaseResponse
     public static BaseResponse Success(object data) => GenerateResponse(data, ResponseCode.S_1000, HttpStatusCode.OK);
 
     public static BaseResponse Error(string message, ResponseCode code, HttpStatusCode status) => GenerateResponse(new { Message = message }, code, status);
+
+    // An error with the usual status of its code.
+    public static BaseResponse Error(string message, ResponseCode code) => Error(message, code, code switch
+    {
+        ResponseCode.E_2002 => HttpStatusCode.Unauthorized,
+        ResponseCode.E_2003 => HttpStatusCode.Forbidden,
+        ResponseCode.E_2004 => HttpStatusCode.NotFound,
+        ResponseCode.E_5000 => HttpStatusCode.InternalServerError,
+        _ => HttpStatusCode.UnprocessableEntity
+    });
 }

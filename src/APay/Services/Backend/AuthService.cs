@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Common.Utils;
@@ -23,7 +22,7 @@ public class AuthService(APayContext _db, IConfiguration _configuration) : IAuth
         var user = await _db.BackendUsers.FirstOrDefaultAsync(x => x.username == request.Username);
         if (user == null || !SupportUtils.VerifyHash(request.password, user.password))
         {
-            return BaseResponse.Error("Invalid username or password", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            return BaseResponse.Error("Invalid username or password", ResponseCode.E_2002);
         }
         return await Login(user);
     }
@@ -34,11 +33,11 @@ public class AuthService(APayContext _db, IConfiguration _configuration) : IAuth
     {
         if (user == null)
         {
-            return BaseResponse.Error("Unknown user", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            return BaseResponse.Error("Unknown user", ResponseCode.E_2002);
         }
         if (user.disabled || user.status != Status.APPROVED)
         {
-            return BaseResponse.Error("User is disabled or not approved", ResponseCode.E_2003, HttpStatusCode.Forbidden);
+            return BaseResponse.Error("User is disabled or not approved", ResponseCode.E_2003);
         }
         var role = await _db.Roles.FindAsync(user.role_id);
         var auth = new Auth { id = user.id, Username = user.username, type = Auth.BACKEND };

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.RegularExpressions;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
@@ -41,7 +40,7 @@ public class BeneficiaryService(APayContext _db) : IBeneficiaryService
         if (!Regex.IsMatch(request.account_no ?? "", @"^\d{6,16}$") || !await _db.Branches.AnyAsync(x => x.id == request.branch_id && x.bank_id == request.bank_id && x.status == Status.APPROVED
             && _db.Banks.Any(b => b.id == x.bank_id && b.status == Status.APPROVED)))
         {
-            return BaseResponse.Error("Unknown branch or bad account number", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("Unknown branch or bad account number", ResponseCode.E_2001);
         }
         _db.Update(row).CurrentValues.SetValues(request);
         await _db.SaveChangesAsync();

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.Json;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
@@ -76,14 +75,14 @@ public class BillerService : PaymentServiceBase, IBillerService
         var check = await Ask("validate", bill);
         var wallet = await _hosts.Get("Biller", "wallet");
         return check.StatusCode != 200 ? check
-            : request.amount > wallet?.GetProperty("balance").GetDecimal() ? BaseResponse.Error("Amount above the wallet balance", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity)
+            : request.amount > wallet?.GetProperty("balance").GetDecimal() ? BaseResponse.Error("Amount above the wallet balance", ResponseCode.E_2001)
             : await Pay(request, request.amount, bill, threeDS);
     }
 
     private async Task<BaseResponse> Ask(string path, object body = null)
     {
         var answer = await (body == null ? _hosts.Get("Biller", path) : _hosts.Post("Biller", path, body));
-        return answer == null ? BaseResponse.Error("The biller aggregator refused", ResponseCode.E_2005, HttpStatusCode.UnprocessableEntity) : BaseResponse.Success(answer.Value);
+        return answer == null ? BaseResponse.Error("The biller aggregator refused", ResponseCode.E_2005) : BaseResponse.Success(answer.Value);
     }
 
     private async Task<BaseResponse> Keep(SavedBiller row, BillerSaveRequest request)

@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using ApplicationCore.Common;
@@ -86,7 +85,7 @@ public class CeftService(APayContext db, IConfiguration configuration, HostClien
 
     // Only while no money has gone to the beneficiary.
     private Task<BaseResponse> GiveBack(CeftTransactionRefundRequest request, string path, string status) => Change(request.id, null, [Status.PAID, Status.REFUND_REQUESTED, Status.ON_HOLD], async tran => await _hosts.Post("Ipg", path, new { id = tran.ipg_reference, amount = tran.card_amount + tran.fee }) == null
-            ? BaseResponse.Error($"Card gateway refused the {path}", ResponseCode.E_2005, HttpStatusCode.UnprocessableEntity)
+            ? BaseResponse.Error($"Card gateway refused the {path}", ResponseCode.E_2005)
             : await Save(tran, status, tran));
 
     // The user's own transaction when user_id is given.
@@ -95,6 +94,6 @@ public class CeftService(APayContext db, IConfiguration configuration, HostClien
         var tran = await _db.Transactions.FirstOrDefaultAsync(x => x.id == id && x.type == Type && (user_id == null || x.user_id == user_id));
         return tran == null ? MakerChecker.NotFound<Transaction>()
             : from.Contains(tran.status) ? await action(tran)
-            : BaseResponse.Error($"Not allowed in status {tran.status}", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            : BaseResponse.Error($"Not allowed in status {tran.status}", ResponseCode.E_2001);
     }
 }

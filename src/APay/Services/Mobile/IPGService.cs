@@ -45,7 +45,7 @@ public class IPGService(APayContext _db, IConfiguration _configuration, HostClie
         var card = await _db.Cards.FirstOrDefaultAsync(x => x.id == id && x.status == Status.PENDING && x.token == hook.GetProperty("session").GetString());
         if (card == null || hook.GetProperty("status").GetString() != "SUCCESS")
         {
-            return BaseResponse.Error("No pending card for this session", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("No pending card for this session", ResponseCode.E_2001);
         }
         card.token = hook.GetProperty("token").GetString();
         card.masked_number = hook.GetProperty("masked_number").GetString();

@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Persistence;
@@ -41,7 +40,7 @@ public class KycService(APayContext _db, IActivityLogService _activity, IConfigu
         var kyc = await _db.Kycs.FindAsync(request.id);
         if (kyc?.status != Status.PENDING)
         {
-            return BaseResponse.Error("No KYC waiting for a decision", ResponseCode.E_2004, HttpStatusCode.NotFound);
+            return BaseResponse.Error("No KYC waiting for a decision", ResponseCode.E_2004);
         }
         return await Decide(kyc, request.approve ? Status.APPROVED : Status.REJECTED, request.remark, request.Auth.Username);
     }
@@ -57,7 +56,7 @@ public class KycService(APayContext _db, IActivityLogService _activity, IConfigu
         var kyc = await _db.Kycs.FirstAsync(x => x.user_id == request.Auth.id);
         if (!await Store(_configuration["UploadPath"], kyc, request))
         {
-            return BaseResponse.Error("Images must be base64", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("Images must be base64", ResponseCode.E_2001);
         }
         kyc.status = Status.PENDING;
         kyc.remark = null;

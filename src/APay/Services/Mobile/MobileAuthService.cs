@@ -1,4 +1,3 @@
-using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using ApplicationCore.Common;
@@ -61,7 +60,7 @@ public class MobileAuthService(APayContext _db, IConfiguration _configuration) :
         var refusal = user.status != Status.APPROVED ? $"Registration is {user.status}" : user.disabled ? "User is disabled" : user.hold ? $"User is on hold: {user.hold_reason}" : null;
         if (refusal != null)
         {
-            return BaseResponse.Error(refusal, ResponseCode.E_2003, HttpStatusCode.Forbidden);
+            return BaseResponse.Error(refusal, ResponseCode.E_2003);
         }
         var auth = new Auth { id = user.id, Username = user.username, type = Auth.MOBILE };
         return BaseResponse.Success(new MobileLoginResponse
@@ -75,5 +74,5 @@ public class MobileAuthService(APayContext _db, IConfiguration _configuration) :
         });
     }
 
-    private static BaseResponse Unauthorized() => BaseResponse.Error("Invalid username, PIN or signature", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+    private static BaseResponse Unauthorized() => BaseResponse.Error("Invalid username, PIN or signature", ResponseCode.E_2002);
 }

@@ -54,7 +54,7 @@ public class MobileGeneralService(APayContext _db, Messenger _messenger, IConfig
     {
         if (!await _messenger.UseToken(token, request.DeviceUuid))
         {
-            return BaseResponse.Error("The token is unknown, used or expired", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            return BaseResponse.Error("The token is unknown, used or expired", ResponseCode.E_2002);
         }
         return await _messenger.SendCode(target, sms);
     }
@@ -62,7 +62,7 @@ public class MobileGeneralService(APayContext _db, Messenger _messenger, IConfig
     public async Task<BaseResponse> VerifyOTP(MobileOtpVerificationRequest request)
     {
         var refusal = await _messenger.CheckCode(request.reference, request.otp);
-        return refusal == null ? BaseResponse.Success(new { verified = true }) : BaseResponse.Error(refusal, ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+        return refusal == null ? BaseResponse.Success(new { verified = true }) : BaseResponse.Error(refusal, ResponseCode.E_2001);
     }
 
     public async Task<BaseResponse> SaveDevice(MobileSaveDeviceRequest request)
@@ -81,7 +81,7 @@ public class MobileGeneralService(APayContext _db, Messenger _messenger, IConfig
         var user = await _db.AppUsers.FirstOrDefaultAsync(x => x.username == request.Username);
         if (user == null || !SupportUtils.VerifyHash(request.pin, user.pin))
         {
-            return BaseResponse.Error("Invalid username or PIN", ResponseCode.E_2002, HttpStatusCode.Unauthorized);
+            return BaseResponse.Error("Invalid username or PIN", ResponseCode.E_2002);
         }
         var device = await Device(_db, request.DeviceUuid, user.username);
         device.public_key = request.public_key;

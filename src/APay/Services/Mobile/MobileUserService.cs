@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Common.Utils;
@@ -41,12 +40,12 @@ public class MobileUserService(APayContext _db, Messenger _messenger, IConfigura
         var taken = await Taken(request);
         if (string.IsNullOrWhiteSpace(request.Username) || taken.Any())
         {
-            return BaseResponse.Error($"Username missing or already taken: {string.Join(", ", taken)}", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error($"Username missing or already taken: {string.Join(", ", taken)}", ResponseCode.E_2001);
         }
         var kyc = new Kyc { status = Status.PENDING, updated_by = request.Username };
         if (!await KycService.Store(_configuration["UploadPath"], kyc, request))
         {
-            return BaseResponse.Error("Images must be base64", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("Images must be base64", ResponseCode.E_2001);
         }
         var user = _db.AppUsers.Add(new AppUser
         {
@@ -123,5 +122,5 @@ public class MobileUserService(APayContext _db, Messenger _messenger, IConfigura
 
     private static string Answer(string answer) => answer?.Trim().ToLowerInvariant();
 
-    private static BaseResponse Refused(string message) => BaseResponse.Error(message, ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+    private static BaseResponse Refused(string message) => BaseResponse.Error(message, ResponseCode.E_2001);
 }

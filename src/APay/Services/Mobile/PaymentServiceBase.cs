@@ -40,7 +40,7 @@ public abstract class PaymentServiceBase
         var rate = await _db.IPGCurrencies.FirstOrDefaultAsync(x => x.provider_id == provider_id && x.currency_code == currency && x.status == Status.APPROVED);
         if (rate == null || amount <= 0)
         {
-            return BaseResponse.Error("No rate for this currency, or no amount", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("No rate for this currency, or no amount", ResponseCode.E_2001);
         }
         var card_amount = Math.Round(amount / rate.rate, 2, MidpointRounding.AwayFromZero);
         var fee = Math.Round(card_amount * rate.fee_percent / 100, 2, MidpointRounding.AwayFromZero);
@@ -99,7 +99,7 @@ public abstract class PaymentServiceBase
         }
         if (tran.status != Status.PENDING || JsonDocument.Parse(input).RootElement.GetProperty("id").GetString() != tran.ipg_reference)
         {
-            return BaseResponse.Error("Transaction is not waiting for this payment", ResponseCode.E_2001, HttpStatusCode.UnprocessableEntity);
+            return BaseResponse.Error("Transaction is not waiting for this payment", ResponseCode.E_2001);
         }
         var payment = await _hosts.Get("Ipg", $"payments/{tran.ipg_reference}");
         if (payment?.GetProperty("status").GetString() != "APPROVED")

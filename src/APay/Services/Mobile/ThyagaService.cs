@@ -1,4 +1,3 @@
-using System.Net;
 using System.Text.Json;
 using ApplicationCore.Common;
 using ApplicationCore.Common.Data;
@@ -46,7 +45,7 @@ public abstract class CatalogueService(APayContext db, IConfiguration c, HostCli
     protected async Task<BaseResponse> Relay(string path, object body)
     {
         var answer = await _hosts.Post(Type, path, body);
-        return answer == null ? BaseResponse.Error($"{Type} failed", ResponseCode.E_2005, HttpStatusCode.UnprocessableEntity) : BaseResponse.Success(answer);
+        return answer == null ? BaseResponse.Error($"{Type} failed", ResponseCode.E_2005) : BaseResponse.Success(answer);
     }
 
     protected async Task<BaseResponse> Priced(string path, object body, Func<decimal, Task<BaseResponse>> then)

@@ -1,4 +1,3 @@
-using System.Net;
 using ApplicationCore.Common.Data;
 using ApplicationCore.Common.Utils;
 using Logger_.NET_;
@@ -20,7 +19,7 @@ public static class AppExtensions
             catch (Exception ex)
             {
                 context.RequestServices.GetRequiredService<Log>().Error(context.Request.Path, ex);
-                var response = BaseResponse.Error("Something went wrong", ResponseCode.E_5000, HttpStatusCode.InternalServerError);
+                var response = BaseResponse.Error("Something went wrong", ResponseCode.E_5000);
                 context.Response.StatusCode = response.StatusCode;
                 await context.Response.WriteAsJsonAsync(response);
             }
