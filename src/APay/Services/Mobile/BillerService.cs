@@ -29,12 +29,8 @@ public interface IBillerService
 }
 
 // Bills are paid by card, then from APay's wallet at the biller aggregator.
-public class BillerService : PaymentServiceBase, IBillerService
+public class BillerService(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence) : PaymentServiceBase(db, configuration, hosts, sequence), IBillerService
 {
-    public BillerService(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence) : base(db, configuration, hosts, sequence)
-    {
-    }
-
     protected override string Type => "bill";
 
     public Task<BaseResponse> GetBillCategories(BaseRequest request) => Ask("categories");

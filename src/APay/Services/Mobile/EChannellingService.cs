@@ -26,7 +26,7 @@ public interface IEChannellingService
     Task<BaseResponse> PaymentCallback3DS(long id, string input);
 }
 
-public class EChannellingService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : CatalogueService(db, c, h, s), IEChannellingService
+public class EChannellingService(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence) : CatalogueService(db, configuration, hosts, sequence), IEChannellingService
 {
     protected override string Type => "echannelling";
 

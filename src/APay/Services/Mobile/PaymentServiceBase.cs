@@ -12,20 +12,12 @@ namespace APay.Services.Mobile;
 
 // What every kind of payment shares: pricing, the card gateway charge or 3DS start, the 3DS
 // callback, the final status and the calls to outside hosts. Each kind adds its fulfilment.
-public abstract class PaymentServiceBase
+public abstract class PaymentServiceBase(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence)
 {
-    protected readonly APayContext _db;
-    protected readonly IConfiguration _configuration;
-    protected readonly HostClient _hosts;
-    protected readonly ISequenceGenerator _sequence;
-
-    protected PaymentServiceBase(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence)
-    {
-        _db = db;
-        _configuration = configuration;
-        _hosts = hosts;
-        _sequence = sequence;
-    }
+    protected readonly APayContext _db = db;
+    protected readonly IConfiguration _configuration = configuration;
+    protected readonly HostClient _hosts = hosts;
+    protected readonly ISequenceGenerator _sequence = sequence;
 
     // "ceft", "bill", "thyaga" or "echannelling": the Transaction.type and the callback's type.
     protected abstract string Type { get; }

@@ -20,7 +20,7 @@ public interface IThyagaService
     Task<BaseResponse> PaymentCallback3DS(long id, string input);
 }
 
-public class ThyagaService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : CatalogueService(db, c, h, s), IThyagaService
+public class ThyagaService(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence) : CatalogueService(db, configuration, hosts, sequence), IThyagaService
 {
     protected override string Type => "thyaga";
 
@@ -40,7 +40,7 @@ public class ThyagaService(APayContext db, IConfiguration c, HostClient h, ISequ
 }
 
 // Shared host steps: Type names the host (keys ignore case).
-public abstract class CatalogueService(APayContext db, IConfiguration c, HostClient h, ISequenceGenerator s) : PaymentServiceBase(db, c, h, s)
+public abstract class CatalogueService(APayContext db, IConfiguration configuration, HostClient hosts, ISequenceGenerator sequence) : PaymentServiceBase(db, configuration, hosts, sequence)
 {
     protected async Task<BaseResponse> Relay(string path, object body)
     {
