@@ -12,6 +12,7 @@ namespace Hosts
             var app = WebApplication.CreateBuilder(args).Build();
             app.MapSms();
             app.MapIpg();
+            app.MapPush();
             return app;
         }
     }

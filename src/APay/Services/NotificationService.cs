@@ -1,11 +1,31 @@
 using ApplicationCore.Common;
-using APay.Requests.Backend;
+using ApplicationCore.Persistence;
+using APay.Common;
 using APay.Requests.Mobile;
+using Microsoft.EntityFrameworkCore;
 
-namespace APay.Services
+namespace APay.Services;
+
+public interface INotificationService
 {
-    public interface INotificationService
+    Task<BaseResponse> CardPaymentNotification(CardPaymentNotificationRequest request);
+}
+
+// Pushes a card payment's status to its user's devices.
+public class NotificationService(APayContext db, HostClient hosts) : INotificationService
+{
+    public async Task<BaseResponse> CardPaymentNotification(CardPaymentNotificationRequest request)
     {
-        Task<BaseResponse> CardPaymentNotification(CardPaymentNotificationRequest request);
+        var tran = await db.Transactions.FindAsync(request.TranID);
+        if (tran == null || tran.user_id.ToString() != request.ChannelID)
+        {
+            return MakerChecker.NotFound<Transaction>();
+        }
+        var body = $"Payment {tran.reference} of LKR {tran.amount:N2}: {tran.status}";
+        foreach (var device in await db.Devices.Where(x => db.AppUsers.Any(u => u.id == tran.user_id && u.username == x.username)).ToListAsync())
+        {
+            await hosts.Post("Push", "send", new { device.push_token, body });
+        }
+        return BaseResponse.Success(body);
     }
 }
