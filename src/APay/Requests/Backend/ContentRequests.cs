@@ -1,28 +1,43 @@
+using System.ComponentModel.DataAnnotations;
 using ApplicationCore.Common;
 
-namespace APay.Requests.Backend
+namespace APay.Requests.Backend;
+
+// country: a country code; none: all.
+public class ContentRequest : BaseRequest
 {
-    public class AdvertisementSaveRequest : BaseRequest
-    {
-    }
+    public long id { get; set; }
+    [Required]
+    public string title { get; set; }
+    public string country { get; set; }
+    public bool disabled { get; set; }
+}
 
-    public class AdvertisementEditRequest : BaseRequest
-    {
-    }
+public class AdvertisementSaveRequest : ContentRequest
+{
+    public string url { get; set; }
+    [Required]
+    public IFormFile image { get; set; }
+}
 
-    public class NewsSaveRequest : BaseRequest
-    {
-    }
+public class AdvertisementEditRequest : AdvertisementSaveRequest
+{
+}
 
-    public class NewsEditRequest : BaseRequest
-    {
-    }
+public class NewsSaveRequest : ContentRequest
+{
+    public string content { get; set; }
+}
 
-    public class NotificationSaveRequest : BaseRequest
-    {
-    }
+public class NewsEditRequest : NewsSaveRequest
+{
+}
 
-    public class NotificationEditRequest : BaseRequest
-    {
-    }
+public class NotificationSaveRequest : ContentRequest
+{
+    public string message { get; set; }
+}
+
+public class NotificationEditRequest : NotificationSaveRequest
+{
 }

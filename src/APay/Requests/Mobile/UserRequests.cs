@@ -132,6 +132,7 @@ namespace APay.Requests.Mobile
 
     public class AdvertisementGetByCountryRequest : BaseRequest
     {
+        public string country { get; set; }
     }
 
     public class NewsGetRequest : BaseRequest
@@ -140,6 +141,7 @@ namespace APay.Requests.Mobile
 
     public class NotificationGetByCountryRequest : BaseRequest
     {
+        public string country { get; set; }
     }
 
     public class CardPaymentNotificationRequest : BaseRequest

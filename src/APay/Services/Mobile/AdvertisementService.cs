@@ -1,17 +1,32 @@
 using ApplicationCore.Common;
+using ApplicationCore.Persistence;
+using APay.Common;
 using APay.Requests.Backend;
 using APay.Requests.Mobile;
 
-namespace APay.Services.Mobile
+namespace APay.Services.Mobile;
+
+public interface IAdvertisementService
 {
-    public interface IAdvertisementService
+    Task<BaseResponse> List(BaseRequest request);
+    Task<BaseResponse> Save(AdvertisementSaveRequest request);
+    Task<BaseResponse> GetInitialCreateData(BaseRequest request);
+    Task<BaseResponse> GetForEdit(GetItemForEditRequest request);
+    Task<BaseResponse> Edit(AdvertisementEditRequest request);
+    Task<BaseResponse> Approval(ApprovalRequest request);
+    Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request);
+}
+
+public class AdvertisementService(APayContext db, MakerChecker makerChecker, IWebHostEnvironment environment) : ContentService<Advertisement, AdvertisementSaveRequest, AdvertisementEditRequest>(db, makerChecker), IAdvertisementService
+{
+    public Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request) => Published(request.country);
+
+    // wwwroot holds the image for the app to load.
+    protected override async Task<BaseResponse> Save(AdvertisementSaveRequest request, long id, Action<Advertisement> more)
     {
-        Task<BaseResponse> List(BaseRequest request);
-        Task<BaseResponse> Save(AdvertisementSaveRequest request);
-        Task<BaseResponse> GetInitialCreateData(BaseRequest request);
-        Task<BaseResponse> GetForEdit(GetItemForEditRequest request);
-        Task<BaseResponse> Edit(AdvertisementEditRequest request);
-        Task<BaseResponse> Approval(ApprovalRequest request);
-        Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request);
+        var url = $"/adverts/{Guid.NewGuid():N}{Path.GetExtension(request.image.FileName)}";
+        await using var file = File.Create(environment.WebRootPath + url);
+        await request.image.CopyToAsync(file);
+        return await base.Save(request, id, x => x.image = url);
     }
 }
