@@ -16,6 +16,7 @@ namespace Hosts
             app.MapThyaga();
             app.MapEChannelling();
             app.MapCeft();
+            app.MapPush();
             return app;
         }
     }

@@ -152,6 +152,7 @@ namespace APay.Requests.Mobile
 
     public class AdvertisementGetByCountryRequest : BaseRequest
     {
+        public string country { get; set; }
     }
 
     public class NewsGetRequest : BaseRequest
@@ -160,6 +161,7 @@ namespace APay.Requests.Mobile
 
     public class NotificationGetByCountryRequest : BaseRequest
     {
+        public string country { get; set; }
     }
 
     public class CardPaymentNotificationRequest : BaseRequest
