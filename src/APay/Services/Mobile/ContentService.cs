@@ -7,19 +7,16 @@ using Microsoft.EntityFrameworkCore;
 namespace APay.Services.Mobile;
 
 // Shared by adverts, news and notifications.
-public abstract class ContentService<T, TSave, TEdit>(APayContext db, MakerChecker makerChecker)
+public abstract class ContentService<T, TSave, TEdit>(APayContext db, MakerChecker makerChecker) : ApprovableService<T>(makerChecker)
     where T : class, IApprovable, new() where TSave : ContentRequest where TEdit : TSave
 {
     protected readonly APayContext _db = db;
-    public Task<BaseResponse> List(BaseRequest request) => makerChecker.List<T>(request);
-    public Task<BaseResponse> GetForEdit(GetItemForEditRequest request) => makerChecker.GetForEdit<T>(request);
-    public Task<BaseResponse> Approval(ApprovalRequest request) => makerChecker.Approve<T>(request);
     public Task<BaseResponse> Save(TSave request) => Save(request, 0);
     public Task<BaseResponse> Edit(TEdit request) => Save(request, request.id);
     public async Task<BaseResponse> GetInitialCreateData(BaseRequest request) => BaseResponse.Success(await _db.Countries.ToListAsync());
 
     // Copies request fields but id onto row fields of the same name and type.
-    protected virtual Task<BaseResponse> Save(TSave request, long id, Action<T> more = null) => makerChecker.Save<T>(request, id, row =>
+    protected virtual Task<BaseResponse> Save(TSave request, long id, Action<T> more = null) => _mc.Save<T>(request, id, row =>
     {
         foreach (var field in typeof(TSave).GetProperties().Where(x => x.Name != "id"))
         {
