@@ -1,8 +1,4 @@
-using System.Text.Json;
 using System.Text.Json.Nodes;
-using ApplicationCore.Persistence;
-using APay.Common;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay;
 

@@ -1,5 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
 using ApplicationCore.Common.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;

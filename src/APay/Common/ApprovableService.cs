@@ -1,8 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Requests.Backend;
-
 namespace APay.Common;
 
 public abstract class ApprovableService<T>(MakerChecker mc) where T : class, IApprovable

@@ -1,5 +1,4 @@
 using System.Net.Http.Json;
-using System.Text.Json;
 using Logger_.NET_;
 
 namespace APay.Common;

@@ -1,10 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Requests.Backend;
-using APay.Services.Backend;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Common;
 
 // The maker-checker steps every approvable row shares; each records the activity.

@@ -1,10 +1,4 @@
-using System.Net;
 using System.Net.Mail;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
-using ApplicationCore.Persistence;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Common;
 

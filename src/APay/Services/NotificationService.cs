@@ -1,9 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services;
 
 public interface INotificationService

@@ -1,6 +1,3 @@
-using System.Net;
-using ApplicationCore.Common.Data;
-
 namespace ApplicationCore.Common;
 
 public class BaseResponse

@@ -1,5 +1,3 @@
-using Microsoft.EntityFrameworkCore;
-
 namespace ApplicationCore.Persistence;
 
 public class APayContext : DbContext

@@ -1,5 +1,3 @@
-using ApplicationCore.Common;
-
 namespace APay.Requests.Backend;
 
 public class AuthenticateRequest : BaseRequest

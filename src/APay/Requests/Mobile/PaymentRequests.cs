@@ -1,5 +1,3 @@
-using ApplicationCore.Common;
-
 namespace APay.Requests.Mobile;
 
 // An LKR amount to be priced in a card currency of a gateway provider.

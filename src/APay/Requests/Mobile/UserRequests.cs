@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using ApplicationCore.Common;
 
 namespace APay.Requests.Mobile;
 

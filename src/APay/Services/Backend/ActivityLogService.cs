@@ -1,8 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Persistence;
-using APay.Requests.Backend;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Backend;
 
 public interface IActivityLogService

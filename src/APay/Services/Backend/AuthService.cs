@@ -1,11 +1,4 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
-using ApplicationCore.Persistence;
-using APay.Common;
 using APay.DTOs;
-using APay.Requests.Backend;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Backend;
 

@@ -1,10 +1,4 @@
-using ApplicationCore.Persistence;
-using APay.Common;
-using Microsoft.EntityFrameworkCore;
 using static ApplicationCore.Common.BaseResponse;
-using ApplicationCore.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
 
 namespace APay.Services.Backend;
 

@@ -1,8 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-
 namespace APay.Services.Backend;
 
 public interface IRoleService

@@ -1,6 +1,3 @@
-using ApplicationCore.Persistence;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Backend;
 
 public interface ISequenceGenerator

@@ -1,10 +1,4 @@
 using System.Text.RegularExpressions;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Mobile;
 

@@ -1,13 +1,4 @@
-using System.Text.Json;
 using System.Text.Json.Nodes;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
-using APay.Services.Backend;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Mobile;
 

@@ -1,9 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Mobile;
 
 public interface IIPGCurrencyService

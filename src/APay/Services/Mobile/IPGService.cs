@@ -1,11 +1,3 @@
-using System.Net;
-using System.Text.Json;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Requests.Mobile;
 
 public interface IIPGService

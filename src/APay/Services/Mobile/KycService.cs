@@ -1,12 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
-using APay.Services.Backend;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Mobile;
 
 public interface IKycService

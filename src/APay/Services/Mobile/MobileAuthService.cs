@@ -1,13 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
 using APay.Responses.Mobile;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Mobile;
 

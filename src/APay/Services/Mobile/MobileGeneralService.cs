@@ -1,12 +1,4 @@
-using System.Net;
 using System.Net.Mail;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
-using Microsoft.EntityFrameworkCore;
 
 namespace APay.Services.Mobile;
 

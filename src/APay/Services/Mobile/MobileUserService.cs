@@ -1,11 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Mobile;
 
 public interface IMobileUserService

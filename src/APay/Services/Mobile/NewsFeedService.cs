@@ -1,9 +1,3 @@
-using ApplicationCore.Common;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
-
 namespace APay.Services.Mobile;
 
 public interface INewsFeedService

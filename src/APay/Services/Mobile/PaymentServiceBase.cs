@@ -1,13 +1,3 @@
-using System.Net;
-using System.Text.Json;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Mobile;
-using APay.Services.Backend;
-using Microsoft.EntityFrameworkCore;
-
 namespace APay.Services.Mobile;
 
 // What every kind of payment shares: pricing, the card gateway charge or 3DS start, the 3DS

@@ -1,12 +1,3 @@
-using System.Text.Json;
-using ApplicationCore.Common;
-using ApplicationCore.Common.Data;
-using ApplicationCore.Persistence;
-using APay.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
-using APay.Services.Backend;
-
 namespace APay.Services.Mobile;
 
 public interface IThyagaService

@@ -1,9 +1,3 @@
-using ApplicationCore.Persistence;
-using Microsoft.EntityFrameworkCore;
-using ApplicationCore.Common;
-using APay.Requests.Backend;
-using APay.Requests.Mobile;
-
 namespace APay.Services.Mobile;
 
 public interface ITranHistoryService

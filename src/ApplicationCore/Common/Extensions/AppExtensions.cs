@@ -1,5 +1,3 @@
-using ApplicationCore.Common.Data;
-using ApplicationCore.Common.Utils;
 using Logger_.NET_;
 
 namespace ApplicationCore.Common.Extensions;
