@@ -3,13 +3,13 @@ using Xunit;
 
 namespace API.Tests;
 
-public class BillTests(ApiFactory api) : IClassFixture<ApiFactory>
+public class BillTests(ApiFactory _api) : IClassFixture<ApiFactory>
 {
     private string _t;
 
     private async Task<JsonElement> B(string route, object body, int status = 200)
     {
-        var (code, answer) = await api.Post("/api/Mobile/bill/" + route, body, _t);
+        var (code, answer) = await _api.Post("/api/Mobile/bill/" + route, body, _t);
         Assert.Equal(status, code);
         return answer.GetProperty("data");
     }
@@ -17,8 +17,8 @@ public class BillTests(ApiFactory api) : IClassFixture<ApiFactory>
     [Fact]
     public async Task BillsArePaidFromTheWallet()
     {
-        _t = api.AppUserToken("payer");
-        var pay = new { card_id = (await api.AddCard(_t)).Body.GetProperty("data").GetProperty("id"), provider_id = 1, currency = "AUD", biller_code = "PWR", account_no = "1234567894", amount = 3394 };
+        _t = _api.AppUserToken("payer");
+        var pay = new { card_id = (await _api.AddCard(_t)).Body.GetProperty("data").GetProperty("id"), provider_id = 1, currency = "AUD", biller_code = "PWR", account_no = "1234567894", amount = 3394 };
         Assert.Contains("Water", $"{await B("categories", pay)}");
         Assert.Contains("WTR", $"{await B("billers", new { category = "Water" })}");
         Assert.Contains("3394", $"{await B("validateAccount", pay)}");
@@ -30,18 +30,18 @@ public class BillTests(ApiFactory api) : IClassFixture<ApiFactory>
         Assert.Contains("COMPLETED", $"{await B("getFinalStatus", page)}");
         await B("payment", pay with { account_no = "1234567890" }, 422);
         Assert.Contains("wallet", $"{await B("payment", pay with { amount = 300000 }, 422)}");
-        Assert.Equal(2, (await api.Post("/api/Transaction/billTransactions", new { status = "COMPLETED" }, await api.BackendToken())).Body.GetProperty("data").GetArrayLength());
+        Assert.Equal(2, (await _api.Post("/api/Transaction/billTransactions", new { status = "COMPLETED" }, await _api.BackendToken())).Body.GetProperty("data").GetArrayLength());
     }
 
     [Fact]
     public async Task SavedBillersAreTheUsersOwn()
     {
-        var t = _t = api.AppUserToken("saver");
+        var t = _t = _api.AppUserToken("saver");
         var id = (await B("saveBiller", new { biller_code = "PWR" })).GetProperty("id");
         var edit = new { id, nickname = "Flat" };
         await B("updateSavedBiller", edit);
         Assert.Contains("Flat", $"{await B("savedBillerList", edit)}");
-        _t = api.AppUserToken("other");
+        _t = _api.AppUserToken("other");
         await B("updateSavedBiller", edit, 404);
         _t = t;
         await B("deleteSavedBiller", edit);

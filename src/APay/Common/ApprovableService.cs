@@ -1,10 +1,10 @@
 namespace APay.Common;
 
-public abstract class ApprovableService<T>(MakerChecker mc) where T : class, IApprovable
+public abstract class ApprovableService<T>(MakerChecker makerChecker) where T : class, IApprovable
 {
-    protected readonly MakerChecker _mc = mc;
-    public Task<BaseResponse> List(BaseRequest r) => _mc.List<T>(r);
-    public Task<BaseResponse> GetForEdit(GetItemForEditRequest r) => _mc.GetForEdit<T>(r);
-    public Task<BaseResponse> Approval(ApprovalRequest r) => _mc.Approve<T>(r);
+    protected readonly MakerChecker _makerChecker = makerChecker;
+    public Task<BaseResponse> List(BaseRequest request) => _makerChecker.List<T>(request);
+    public Task<BaseResponse> GetForEdit(GetItemForEditRequest request) => _makerChecker.GetForEdit<T>(request);
+    public Task<BaseResponse> Approval(ApprovalRequest request) => _makerChecker.Approve<T>(request);
     protected static BaseResponse Invalid(string message) => BaseResponse.Error(message, ResponseCode.E_2001);
 }

@@ -10,13 +10,13 @@ public interface IRoleService
     Task<BaseResponse> Approval(ApprovalRequest request);
 }
 
-public class RoleService(MakerChecker mc) : ApprovableService<Role>(mc), IRoleService
+public class RoleService(MakerChecker makerChecker) : ApprovableService<Role>(makerChecker), IRoleService
 {
     private static readonly string[] Permissions = "banks,branches,roles,app-users,kyc,ipg,app-versions,adverts,news,notifications,transactions,dashboard,reports,activity-log".Split(',');
-    public Task<BaseResponse> GetRoleForEdit(GetItemForEditRequest r) => GetForEdit(r);
-    public Task<BaseResponse> Edit(RoleEditRequest r) => Create(r);
-    public Task<BaseResponse> GetRoleCreateInitialData(BaseRequest r) => Task.FromResult(BaseResponse.Success(Permissions));
+    public Task<BaseResponse> GetRoleForEdit(GetItemForEditRequest request) => GetForEdit(request);
+    public Task<BaseResponse> Edit(RoleEditRequest request) => Create(request);
+    public Task<BaseResponse> GetRoleCreateInitialData(BaseRequest request) => Task.FromResult(BaseResponse.Success(Permissions));
     // Comma-separated as stored, so a role from get-for-edit can be posted back.
-    public async Task<BaseResponse> Create(RoleCreateRequest r) => $"{r.permissions}".Split(',').Except(Permissions).Any() ? Invalid("Unknown permission")
-        : await _mc.Save<Role>(r, (r as RoleEditRequest)?.id ?? 0, x => (x.name, x.permissions) = (r.name, r.permissions));
+    public async Task<BaseResponse> Create(RoleCreateRequest request) => $"{request.permissions}".Split(',').Except(Permissions).Any() ? Invalid("Unknown permission")
+        : await _makerChecker.Save<Role>(request, (request as RoleEditRequest)?.id ?? 0, x => (x.name, x.permissions) = (request.name, request.permissions));
 }

@@ -11,7 +11,7 @@ public interface IAdvertisementService
     Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request);
 }
 
-public class AdvertisementService(APayContext db, MakerChecker makerChecker, IWebHostEnvironment environment) : ContentService<Advertisement, AdvertisementSaveRequest, AdvertisementEditRequest>(db, makerChecker), IAdvertisementService
+public class AdvertisementService(APayContext db, MakerChecker makerChecker, IWebHostEnvironment _environment) : ContentService<Advertisement, AdvertisementSaveRequest, AdvertisementEditRequest>(db, makerChecker), IAdvertisementService
 {
     public Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request) => Published(request.country);
 
@@ -19,7 +19,7 @@ public class AdvertisementService(APayContext db, MakerChecker makerChecker, IWe
     protected override async Task<BaseResponse> Save(AdvertisementSaveRequest request, long id, Action<Advertisement> more)
     {
         var url = $"/adverts/{Guid.NewGuid():N}{Path.GetExtension(request.image.FileName)}";
-        await using var file = File.Create(environment.WebRootPath + url);
+        await using var file = File.Create(_environment.WebRootPath + url);
         await request.image.CopyToAsync(file);
         return await base.Save(request, id, x => x.image = url);
     }

@@ -8,14 +8,14 @@ public interface IAppVersionService
     Task<BaseResponse> CheckVersion(MobileVersionCheckRequest request);
 }
 
-public class AppVersionService(APayContext _db, MakerChecker mc) : ApprovableService<AppVersion>(mc), IAppVersionService
+public class AppVersionService(APayContext _db, MakerChecker makerChecker) : ApprovableService<AppVersion>(makerChecker), IAppVersionService
 {
-    public Task<BaseResponse> Create(AppVersionCreateRequest r) => _mc.Save<AppVersion>(r, 0, x => (x.platform, x.version, x.force_update) = (r.platform, r.version, r.force_update));
+    public Task<BaseResponse> Create(AppVersionCreateRequest request) => _makerChecker.Save<AppVersion>(request, 0, x => (x.platform, x.version, x.force_update) = (request.platform, request.version, request.force_update));
     // Must update if a newer approved version forces it, may if any is newer.
-    public async Task<BaseResponse> CheckVersion(MobileVersionCheckRequest r)
+    public async Task<BaseResponse> CheckVersion(MobileVersionCheckRequest request)
     {
-        var all = (await _db.AppVersions.Where(x => x.platform == r.platform && x.status == Status.APPROVED).ToListAsync()).OrderBy(x => Version.Parse(x.version));
-        var newer = all.Where(x => Version.Parse(x.version) > Version.Parse(r.version));
+        var all = (await _db.AppVersions.Where(x => x.platform == request.platform && x.status == Status.APPROVED).ToListAsync()).OrderBy(x => Version.Parse(x.version));
+        var newer = all.Where(x => Version.Parse(x.version) > Version.Parse(request.version));
         return BaseResponse.Success(new { latest = all.LastOrDefault()?.version, must_update = newer.Any(x => x.force_update), may_update = newer.Any() });
     }
 }

@@ -10,11 +10,11 @@ public interface IBankService
     Task<BaseResponse> GetAllBanks(BaseRequest request);
 }
 
-public class BankService(APayContext _db, MakerChecker mc) : ApprovableService<Bank>(mc), IBankService
+public class BankService(APayContext _db, MakerChecker makerChecker) : ApprovableService<Bank>(makerChecker), IBankService
 {
-    public Task<BaseResponse> Edit(BankEditRequest r) => Create(r);
-    // Only an edit r carries an id.
-    public Task<BaseResponse> Create(BankCreateRequest r) => _mc.Save<Bank>(r, (r as BankEditRequest)?.id ?? 0, x => (x.bank_name, x.bank_code, x.disabled) = (r.bank_name, r.bank_code, r.disabled));
-    public async Task<BaseResponse> GetAllBanks(BaseRequest r) => BaseResponse.Success(await _db.Banks.Where(x => x.status == Status.APPROVED && !x.disabled)
+    public Task<BaseResponse> Edit(BankEditRequest request) => Create(request);
+    // Only an edit request carries an id.
+    public Task<BaseResponse> Create(BankCreateRequest request) => _makerChecker.Save<Bank>(request, (request as BankEditRequest)?.id ?? 0, x => (x.bank_name, x.bank_code, x.disabled) = (request.bank_name, request.bank_code, request.disabled));
+    public async Task<BaseResponse> GetAllBanks(BaseRequest request) => BaseResponse.Success(await _db.Banks.Where(x => x.status == Status.APPROVED && !x.disabled)
         .Select(b => new { b.id, b.bank_name, b.bank_code, branches = _db.Branches.Where(x => x.bank_id == b.id && x.status == Status.APPROVED && !x.disabled).ToList() }).ToListAsync());
 }

@@ -10,7 +10,7 @@ public abstract class ContentService<T, TSave, TEdit>(APayContext db, MakerCheck
     public async Task<BaseResponse> GetInitialCreateData(BaseRequest request) => BaseResponse.Success(await _db.Countries.ToListAsync());
 
     // Copies request fields but id onto row fields of the same name and type.
-    protected virtual Task<BaseResponse> Save(TSave request, long id, Action<T> more = null) => _mc.Save<T>(request, id, row =>
+    protected virtual Task<BaseResponse> Save(TSave request, long id, Action<T> more = null) => _makerChecker.Save<T>(request, id, row =>
     {
         foreach (var field in typeof(TSave).GetProperties().Where(x => x.Name != "id"))
         {

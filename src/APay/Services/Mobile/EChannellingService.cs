@@ -22,39 +22,39 @@ public class EChannellingService(APayContext db, IConfiguration configuration, H
 {
     protected override string Type => "echannelling";
 
-    public Task<BaseResponse> GetInitialData(BaseRequest r) => Relay("initial", r);
+    public Task<BaseResponse> GetInitialData(BaseRequest request) => Relay("initial", request);
 
-    public Task<BaseResponse> GetDoctorList(EChannellingDoctorListRequest r) => Relay("doctors", r);
+    public Task<BaseResponse> GetDoctorList(EChannellingDoctorListRequest request) => Relay("doctors", request);
 
-    public Task<BaseResponse> GetSessionList(EChannellingSessionsRequest r) => Relay("sessions", r);
+    public Task<BaseResponse> GetSessionList(EChannellingSessionsRequest request) => Relay("sessions", request);
 
-    public Task<BaseResponse> GetAppointmentData(EChannellingGetAppointmentDataRequest r) => Relay("session", r);
+    public Task<BaseResponse> GetAppointmentData(EChannellingGetAppointmentDataRequest request) => Relay("session", request);
 
-    public Task<BaseResponse> GetApproxymate(EChannellingGetApproxymateRequest r) => Priced("session", r, fee => Approximate(r.provider_id, r.currency, fee));
+    public Task<BaseResponse> GetApproxymate(EChannellingGetApproxymateRequest request) => Priced("session", request, fee => Approximate(request.provider_id, request.currency, fee));
 
-    public Task<BaseResponse> BookAppointment(EChannellingBookingRequest r) => Book(r, false);
+    public Task<BaseResponse> BookAppointment(EChannellingBookingRequest request) => Book(request, false);
 
-    public Task<BaseResponse> BookAppointment3DS(EChannellingBookingRequest r) => Book(r, true);
+    public Task<BaseResponse> BookAppointment3DS(EChannellingBookingRequest request) => Book(request, true);
 
-    public Task<BaseResponse> GetEchannellingTransactions(EchannellingTransactionsRequest r) => List(r.status);
+    public Task<BaseResponse> GetEchannellingTransactions(EchannellingTransactionsRequest request) => List(request.status);
 
     protected override Task<string> Fulfil(Transaction tran) => Deliver(tran, "bookings", "appointment_no");
 
-    public async Task<BaseResponse> GetPatients(BaseRequest r) => BaseResponse.Success(await _db.Patients.Where(x => x.user_id == r.Auth.id).ToListAsync());
+    public async Task<BaseResponse> GetPatients(BaseRequest request) => BaseResponse.Success(await _db.Patients.Where(x => x.user_id == request.Auth.id).ToListAsync());
 
-    public Task<BaseResponse> SavePatient(EChannellingSavePatientRequest r) => Change(new Patient { user_id = r.Auth.id }, p => _db.Patients.Add(p).CurrentValues.SetValues(r));
+    public Task<BaseResponse> SavePatient(EChannellingSavePatientRequest request) => Change(new Patient { user_id = request.Auth.id }, p => _db.Patients.Add(p).CurrentValues.SetValues(request));
 
-    public async Task<BaseResponse> EditPatient(EChannellingEditPatientRequest r) => await Change(await Own(r, r.id), p => _db.Entry(p).CurrentValues.SetValues(r));
+    public async Task<BaseResponse> EditPatient(EChannellingEditPatientRequest request) => await Change(await Own(request, request.id), p => _db.Entry(p).CurrentValues.SetValues(request));
 
-    public async Task<BaseResponse> DeletePatient(EChannellingDeletePatientRequest r) => await Change(await Own(r, r.id), p => _db.Patients.Remove(p));
+    public async Task<BaseResponse> DeletePatient(EChannellingDeletePatientRequest request) => await Change(await Own(request, request.id), p => _db.Patients.Remove(p));
 
-    private async Task<BaseResponse> Book(EChannellingBookingRequest r, bool threeDS)
+    private async Task<BaseResponse> Book(EChannellingBookingRequest request, bool threeDS)
     {
-        var p = await Own(r, r.patient_id);
-        return p == null ? MakerChecker.NotFound<Patient>() : await Priced("session", r, fee => Pay(r, fee, new { r.session_id, p.name, p.phone, p.email, p.nic }, threeDS));
+        var p = await Own(request, request.patient_id);
+        return p == null ? MakerChecker.NotFound<Patient>() : await Priced("session", request, fee => Pay(request, fee, new { request.session_id, p.name, p.phone, p.email, p.nic }, threeDS));
     }
 
-    private Task<Patient> Own(BaseRequest r, long id) => _db.Patients.FirstOrDefaultAsync(x => x.id == id && x.user_id == r.Auth.id);
+    private Task<Patient> Own(BaseRequest request, long id) => _db.Patients.FirstOrDefaultAsync(x => x.id == id && x.user_id == request.Auth.id);
 
     private async Task<BaseResponse> Change(Patient p, Action<Patient> change)
     {

@@ -9,10 +9,10 @@ public interface IIPGProviderService
     Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest request);
 }
 
-public class IPGProviderService(APayContext _db, MakerChecker mc) : ApprovableService<IPGProvider>(mc), IIPGProviderService
+public class IPGProviderService(APayContext _db, MakerChecker makerChecker) : ApprovableService<IPGProvider>(makerChecker), IIPGProviderService
 {
-    public Task<BaseResponse> EnableDisable(IPGProviderEnableDisableRequest r) => _mc.Save<IPGProvider>(r, r.id, x => x.disabled = r.disabled);
+    public Task<BaseResponse> EnableDisable(IPGProviderEnableDisableRequest request) => _makerChecker.Save<IPGProvider>(request, request.id, x => x.disabled = request.disabled);
     public async Task<BaseResponse> GetProviderCurrencies() => BaseResponse.Success(await _db.IPGCurrencies.Where(x => x.status == Status.APPROVED && Usable().Any(p => p.id == x.provider_id)).ToListAsync());
-    public async Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest r) => BaseResponse.Success(await Usable().ToListAsync());
+    public async Task<BaseResponse> GetAllProviders(IPGProviderGetAllRequest request) => BaseResponse.Success(await Usable().ToListAsync());
     private IQueryable<IPGProvider> Usable() => _db.IPGProviders.Where(x => x.status == Status.APPROVED && !x.disabled);
 }

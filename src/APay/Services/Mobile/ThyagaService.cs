@@ -15,19 +15,19 @@ public class ThyagaService(APayContext db, IConfiguration configuration, HostCli
 {
     protected override string Type => "thyaga";
 
-    public Task<BaseResponse> GetProducts(BaseRequest r) => Relay("products", r);
+    public Task<BaseResponse> GetProducts(BaseRequest request) => Relay("products", request);
 
-    public Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest r) => Approximate(r.provider_id, r.currency, r.amount);
+    public Task<BaseResponse> GetApproximates(ThyagaGetApproximatesRequest request) => Approximate(request.provider_id, request.currency, request.amount);
 
-    public Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest r) => Order(r, false);
+    public Task<BaseResponse> PlaceOrder(ThyagaPlaceOrderRequest request) => Order(request, false);
 
-    public Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest r) => Order(r, true);
+    public Task<BaseResponse> PlaceOrder3DS(ThyagaPlaceOrderRequest request) => Order(request, true);
 
-    public Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest r) => List(r.status);
+    public Task<BaseResponse> GetThyagaTransactions(ThyagaGetTransactionsRequest request) => List(request.status);
 
     protected override Task<string> Fulfil(Transaction tran) => Deliver(tran, "orders", "voucher_code");
 
-    private Task<BaseResponse> Order(ThyagaPlaceOrderRequest r, bool threeDS) => Priced("product", r, lkr => Pay(r, lkr, new { r.product_code, r.recipient_name, r.recipient_mobile, r.message }, threeDS));
+    private Task<BaseResponse> Order(ThyagaPlaceOrderRequest request, bool threeDS) => Priced("product", request, lkr => Pay(request, lkr, new { request.product_code, request.recipient_name, request.recipient_mobile, request.message }, threeDS));
 }
 
 // Shared host steps: Type names the host (keys ignore case).
