@@ -4,6 +4,7 @@ namespace Hosts;
 public static class EChannelling
 {
     public record Doctor(long id, string name, string speciality, string hospital);
+
     public record Query(string speciality, string hospital, string name, long doctor_id, long session_id);
 
     public record Session(long id, long doctor_id, string starts, decimal price, int capacity)

@@ -10,7 +10,9 @@ namespace Hosts;
 public static class Ipg
 {
     public record Card(string token, string masked_number, string expiry, bool declines);
+
     public record Charge(string token, decimal amount, string currency, string reference, string return_url);
+
     public record Refund(string id, decimal amount);
 
     public class Payment

@@ -20,6 +20,7 @@ namespace API.Tests;
 public class ApiFactory : IDisposable
 {
     public static readonly string StubUrl = StartStubs();
+
     public readonly string Folder = Directory.CreateTempSubdirectory("apay-").FullName;
     private readonly WebApplicationFactory<Program> _factory;
 

@@ -5,6 +5,7 @@ public static class Status
     public const string PENDING = "PENDING";
     public const string APPROVED = "APPROVED";
     public const string REJECTED = "REJECTED";
+
     // Payments
     public const string PAID = "PAID";
     public const string COMPLETED = "COMPLETED";

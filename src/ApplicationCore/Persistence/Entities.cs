@@ -93,9 +93,11 @@ public class AppUser : Approvable
     public string city { get; set; }
     public string country { get; set; }
     public string default_language { get; set; }
+
     [JsonIgnore]
     public string pin { get; set; }
     public long security_question_id { get; set; }
+
     [JsonIgnore]
     public string security_answer { get; set; }
     public bool disabled { get; set; }
@@ -210,6 +212,7 @@ public class Card
     public long id { get; set; }
     public long user_id { get; set; }
     public long provider_id { get; set; }
+
     // The gateway's token: it never leaves the API.
     [JsonIgnore]
     public string token { get; set; }

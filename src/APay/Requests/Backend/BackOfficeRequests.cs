@@ -85,6 +85,7 @@ public class ActivityLogListRequest : BaseRequest
 public class DateRangeRequest : BaseRequest
 {
     public DateTime from_date { get; set; }
+
     public DateTime to_date { get; set; } = DateTime.MaxValue.AddDays(-1);
 }
 

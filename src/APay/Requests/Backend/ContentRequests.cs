@@ -6,6 +6,7 @@ namespace APay.Requests.Backend;
 public class ContentRequest : BaseRequest
 {
     public long id { get; set; }
+
     [Required]
     public string title { get; set; }
     public string country { get; set; }
@@ -15,6 +16,7 @@ public class ContentRequest : BaseRequest
 public class AdvertisementSaveRequest : ContentRequest
 {
     public string url { get; set; }
+
     [Required]
     public IFormFile image { get; set; }
 }

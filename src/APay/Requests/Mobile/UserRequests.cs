@@ -8,6 +8,7 @@ public class MobileAuthRequest : BaseRequest
     public string pin { get; set; }
     public string DeviceUuid { get; set; }
     public bool IsBiometric { get; set; }
+
     // Base64 signature over the username by the device's biometric key.
     public string signature { get; set; }
 }
@@ -46,17 +47,22 @@ public class MobileRegisterRequest : MobileCheckUniqueFieldsRequest, IKycImages
     public string city { get; set; }
     public string country { get; set; }
     public string default_language { get; set; }
+
     [Required]
     public string pin { get; set; }
     public long security_question_id { get; set; }
+
     [Required]
     public string security_answer { get; set; }
     public string DeviceUuid { get; set; }
+
     // KYC documents, base64.
     [Required]
     public string front_image { get; set; }
+
     [Required]
     public string back_image { get; set; }
+
     [Required]
     public string selfie_image { get; set; }
 }
@@ -136,6 +142,7 @@ public class KycReSubmitRequest : BaseRequest, IKycImages
 public class MobileVersionCheckRequest : BaseRequest
 {
     public string platform { get; set; }
+
     [Required, RegularExpression(@"^\d{1,9}(\.\d{1,9}){1,3}$")]
     public string version { get; set; }
 }

@@ -5,8 +5,11 @@ public abstract class ContentService<T, TSave, TEdit>(APayContext db, MakerCheck
     where T : class, IApprovable, new() where TSave : ContentRequest where TEdit : TSave
 {
     protected readonly APayContext _db = db;
+
     public Task<BaseResponse> Save(TSave request) => Save(request, 0);
+
     public Task<BaseResponse> Edit(TEdit request) => Save(request, request.id);
+
     public async Task<BaseResponse> GetInitialCreateData(BaseRequest request) => BaseResponse.Success(await _db.Countries.ToListAsync());
 
     // Copies request fields but id onto row fields of the same name and type.
