@@ -20,10 +20,10 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         return BaseResponse.Success(row);
     }
 
-    // Creates (id 0) or edits a row: either way it waits, PENDING, for a checker.
-    public async Task<BaseResponse> Save<T>(BaseRequest request, long id, Action<T> apply) where T : class, IApprovable, new()
+    // Creates (no id) or edits a row: either way it waits, PENDING, for a checker.
+    public async Task<BaseResponse> Save<T>(BaseRequest request, long? id, Action<T> apply) where T : class, IApprovable, new()
     {
-        var row = id == 0 ? _db.Set<T>().Add(new T()).Entity : await _db.Set<T>().FindAsync(id);
+        var row = id == null ? _db.Set<T>().Add(new T()).Entity : await _db.Set<T>().FindAsync(id);
         if (row == null)
         {
             return NotFound<T>();
@@ -31,9 +31,9 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         apply(row);
         row.status = Status.PENDING;
         row.created_by = request.Auth.Username;
-        row.approved_by = null;
+        (row.approved_by, row.remark) = (null, null);
         await _db.SaveChangesAsync();
-        await _activity.Info(id == 0 ? ActivityTypes.CREATE : ActivityTypes.EDIT, $"{typeof(T).Name} {row.id}", request.Auth.Username);
+        await _activity.Info(id == null ? ActivityTypes.CREATE : ActivityTypes.EDIT, $"{typeof(T).Name} {row.id}", request.Auth.Username);
         return BaseResponse.Success(row);
     }
 

@@ -16,5 +16,5 @@ public class BranchService(APayContext _db, MakerChecker makerChecker) : Approva
     public Task<BaseResponse> Edit(BranchEditRequest request) => Create(request);
 
     public async Task<BaseResponse> Create(BranchCreateRequest request) => !await _db.Banks.AnyAsync(x => x.id == request.bank_id) ? MakerChecker.NotFound<Bank>()
-        : await _makerChecker.Save<Branch>(request, (request as BranchEditRequest)?.id ?? 0, x => (x.bank_id, x.branch_name, x.branch_code, x.disabled) = (request.bank_id, request.branch_name, request.branch_code, request.disabled));
+        : await _makerChecker.Save<Branch>(request, (request as BranchEditRequest)?.id, x => (x.bank_id, x.branch_name, x.branch_code, x.disabled) = (request.bank_id, request.branch_name, request.branch_code, request.disabled));
 }

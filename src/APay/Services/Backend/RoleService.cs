@@ -22,5 +22,5 @@ public class RoleService(MakerChecker makerChecker) : ApprovableService<Role>(ma
 
     // Comma-separated as stored, so a role from get-for-edit can be posted back.
     public async Task<BaseResponse> Create(RoleCreateRequest request) => $"{request.permissions}".Split(',').Except(Permissions).Any() ? Invalid("Unknown permission")
-        : await _makerChecker.Save<Role>(request, (request as RoleEditRequest)?.id ?? 0, x => (x.name, x.permissions) = (request.name, request.permissions));
+        : await _makerChecker.Save<Role>(request, (request as RoleEditRequest)?.id, x => (x.name, x.permissions) = (request.name, request.permissions));
 }

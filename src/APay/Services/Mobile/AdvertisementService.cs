@@ -16,7 +16,7 @@ public class AdvertisementService(APayContext db, MakerChecker makerChecker, IWe
     public Task<BaseResponse> GetAdvertisementByCountry(AdvertisementGetByCountryRequest request) => Published(request.country);
 
     // wwwroot holds the image for the app to load.
-    protected override async Task<BaseResponse> Save(AdvertisementSaveRequest request, long id, Action<Advertisement> more)
+    protected override async Task<BaseResponse> Save(AdvertisementSaveRequest request, long? id, Action<Advertisement> more)
     {
         var url = $"/adverts/{Guid.NewGuid():N}{Path.GetExtension(request.image.FileName)}";
         await using var file = File.Create(_environment.WebRootPath + url);

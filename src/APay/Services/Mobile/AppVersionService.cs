@@ -10,7 +10,7 @@ public interface IAppVersionService
 
 public class AppVersionService(APayContext _db, MakerChecker makerChecker) : ApprovableService<AppVersion>(makerChecker), IAppVersionService
 {
-    public Task<BaseResponse> Create(AppVersionCreateRequest request) => _makerChecker.Save<AppVersion>(request, 0, x => (x.platform, x.version, x.force_update) = (request.platform, request.version, request.force_update));
+    public Task<BaseResponse> Create(AppVersionCreateRequest request) => _makerChecker.Save<AppVersion>(request, null, x => (x.platform, x.version, x.force_update) = (request.platform, request.version, request.force_update));
 
     // Must update if a newer approved version forces it, may if any is newer.
     public async Task<BaseResponse> CheckVersion(MobileVersionCheckRequest request)

@@ -6,14 +6,14 @@ public abstract class ContentService<T, TSave, TEdit>(APayContext db, MakerCheck
 {
     protected readonly APayContext _db = db;
 
-    public Task<BaseResponse> Save(TSave request) => Save(request, 0);
+    public Task<BaseResponse> Save(TSave request) => Save(request, null);
 
     public Task<BaseResponse> Edit(TEdit request) => Save(request, request.id);
 
     public async Task<BaseResponse> GetInitialCreateData(BaseRequest request) => BaseResponse.Success(await _db.Countries.ToListAsync());
 
     // Copies request fields but id onto row fields of the same name and type.
-    protected virtual Task<BaseResponse> Save(TSave request, long id, Action<T> more = null) => _makerChecker.Save<T>(request, id, row =>
+    protected virtual Task<BaseResponse> Save(TSave request, long? id, Action<T> more = null) => _makerChecker.Save<T>(request, id, row =>
     {
         foreach (var field in typeof(TSave).GetProperties().Where(x => x.Name != "id"))
         {
