@@ -1,6 +1,6 @@
 namespace Hosts;
 
-// Biller aggregator: billers by category, account checks (ten digits, a multiple of 7; the amount
+// Stand-in for the biller aggregator: billers by category, account checks (ten digits, a multiple of 7; the amount
 // due comes from the number) and bill payments from APay's prepaid wallet, which each lowers.
 public static class Biller
 {

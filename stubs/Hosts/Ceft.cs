@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Hosts;
 
-// CEFT switch: sends an LKR amount to an account at a member bank and answers with its reference.
+// Stand-in for the CEFT switch: sends an LKR amount to an account at a member bank and answers with its reference.
 public static class Ceft
 {
     public record Transfer(string id, string reference, decimal amount, string bank_code, string branch_code, string account_no, string name);

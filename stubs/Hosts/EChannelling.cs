@@ -1,6 +1,6 @@
 namespace Hosts;
 
-// eChannelling: doctors' sessions, booked by next appointment number until full.
+// Stand-in for eChannelling: doctors' sessions, booked by next appointment number until full.
 public static class EChannelling
 {
     public record Doctor(long id, string name, string speciality, string hospital);

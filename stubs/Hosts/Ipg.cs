@@ -4,7 +4,7 @@ using System.Text.Json;
 
 namespace Hosts;
 
-// Card gateway: tokenises cards through an add-card page, charges tokens, runs a 3DS page that
+// Stand-in for the card gateway: tokenises cards through an add-card page, charges tokens, runs a 3DS page that
 // reports to the merchant's return URL, and voids or refunds payments. Card numbers ending in
 // 0002 are declined, as a test card would be.
 public static class Ipg

@@ -2,7 +2,7 @@ using System.Collections.Concurrent;
 
 namespace Hosts;
 
-// Push gateway: takes messages for push tokens and lists each token's messages.
+// Stand-in for the push gateway: takes messages for push tokens and lists each token's messages.
 public static class Push
 {
     public record Message(string push_token, string body);

@@ -2,7 +2,7 @@ using System.Collections.Concurrent;
 
 namespace Hosts;
 
-// SMS gateway: accepts messages and lists them, so a person can read a code.
+// Stand-in for the SMS gateway: accepts messages and lists them, so a person can read a code.
 public static class Sms
 {
     public record Message(string to, string text);

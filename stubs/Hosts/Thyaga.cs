@@ -1,6 +1,6 @@
 namespace Hosts;
 
-// Thyaga: gift vouchers; each order of a known one gets a new voucher code.
+// Stand-in for Thyaga: gift vouchers; each order of a known one gets a new voucher code.
 public static class Thyaga
 {
     public record Order(string product_code);
