@@ -25,7 +25,7 @@ public class BillerService(APayContext db, IConfiguration configuration, HostCli
 
     public Task<BaseResponse> GetBillCategories(BaseRequest request) => Ask("categories");
 
-    public Task<BaseResponse> GetBillers(MobileGetBillersRequest request) => Ask($"billers?category={request.category}");
+    public Task<BaseResponse> GetBillers(MobileGetBillersRequest request) => Ask($"billers?category={Uri.EscapeDataString(request.category ?? "")}");
 
     public Task<BaseResponse> GetWalletBalance(BaseRequest request) => Ask("wallet");
 
