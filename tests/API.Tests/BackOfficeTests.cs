@@ -53,4 +53,13 @@ public class BackOfficeTests(ApiFactory _api) : IClassFixture<ApiFactory>
             Assert.Contains(JsonSerializer.Serialize(new { latest = "2.0", must_update, may_update }), $"{await Call("Mobile/version", new { version })}");
         }
     }
+
+    [Fact]
+    public async Task RejectedEditLeavesTheApprovedValues()
+    {
+        var id = await Approved("Bank/", new { bank_name = "Ceylon" });
+        await Call("Bank/edit", new { id, bank_name = "Renamed" });
+        Assert.Contains("REJECTED", $"{(await _api.Post("/api/Bank/approve", new { id, approve = false }, await _api.BackendToken("checker", "Checker@123"))).Body}");
+        Assert.Matches("^(?!.*Renamed).*Ceylon", $"{await Call("Mobile/bank/list")}");
+    }
 }

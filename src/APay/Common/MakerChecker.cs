@@ -20,13 +20,18 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         return BaseResponse.Success(row);
     }
 
-    // Creates (no id) or edits a row: either way it waits, PENDING, for a checker.
+    // Creates (no id) or edits a row: either way it waits, PENDING, for a checker. An edit of an
+    // approved row keeps its values, for a rejection to put back.
     public async Task<BaseResponse> Save<T>(BaseRequest request, long? id, Action<T> apply) where T : class, IApprovable, new()
     {
         var row = id == null ? _db.Set<T>().Add(new T()).Entity : await _db.Set<T>().FindAsync(id);
         if (row == null)
         {
             return NotFound<T>();
+        }
+        if (row.status == Status.APPROVED)
+        {
+            row.approved_values = JsonSerializer.Serialize(row);
         }
         apply(row);
         row.status = Status.PENDING;
@@ -52,12 +57,20 @@ public class MakerChecker(APayContext _db, IActivityLogService _activity)
         {
             return BaseResponse.Error("The maker cannot approve their own change", ResponseCode.E_2003);
         }
-        row.status = request.approve ? Status.APPROVED : Status.REJECTED;
-        row.approved_by = request.Auth.Username;
+        var status = request.approve ? Status.APPROVED : Status.REJECTED;
+        if (!request.approve && row.approved_values != null)
+        {
+            // The app sees the row as it was before the rejected edit.
+            _db.Entry(row).CurrentValues.SetValues(JsonSerializer.Deserialize<T>(row.approved_values));
+        }
+        else
+        {
+            (row.status, row.approved_by) = (status, request.Auth.Username);
+        }
         row.remark = request.remark;
         await _db.SaveChangesAsync();
-        await _activity.Info(ActivityTypes.APPROVE, $"{row.status} {typeof(T).Name} {row.id}", request.Auth.Username);
-        return BaseResponse.Success(new { row.id, row.status });
+        await _activity.Info(ActivityTypes.APPROVE, $"{status} {typeof(T).Name} {row.id}", request.Auth.Username);
+        return BaseResponse.Success(new { row.id, status });
     }
 
     public static BaseResponse NotFound<T>() => BaseResponse.Error($"{typeof(T).Name} not found", ResponseCode.E_2004);

@@ -10,6 +10,7 @@ public interface IApprovable
     string remark { get; set; }
     string created_by { get; set; }
     string approved_by { get; set; }
+    string approved_values { get; set; }
 }
 
 public abstract class Approvable : IApprovable
@@ -19,6 +20,10 @@ public abstract class Approvable : IApprovable
     public string remark { get; set; }
     public string created_by { get; set; }
     public string approved_by { get; set; }
+
+    // The row as last approved (JSON), while an edit of it waits.
+    [JsonIgnore]
+    public string approved_values { get; set; }
 }
 
 public class BackendUser : Approvable
