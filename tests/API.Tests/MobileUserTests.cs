@@ -75,6 +75,9 @@ public class MobileUserTests(ApiFactory _api) : IClassFixture<ApiFactory>
         Assert.Equal(200, await Status("/api/Mobile/user/login", login));
         Assert.Equal(401, await Status("/api/Mobile/user/login", login with { signature = Sign("someone") }));
         Assert.Equal(401, await Status("/api/Mobile/user/login", login with { DeviceUuid = "other-phone" }));
+        _api.AppUserToken("bio2");
+        await _api.Post("/api/Mobile/device/save", new { keys.DeviceUuid, Username = "bio2" });
+        Assert.Equal(401, await Status("/api/Mobile/user/login", login with { Username = "bio2", signature = Sign("bio2") }));
     }
 
     [Fact]

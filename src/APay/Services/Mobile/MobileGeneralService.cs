@@ -95,11 +95,15 @@ public class MobileGeneralService(APayContext _db, Messenger _messenger, IConfig
         }
     }
 
-    // The device row for a DeviceUuid, now bound to this user; added when new.
+    // The device row for a DeviceUuid, now bound to this user; added when new. Another user's key
+    // does not carry over.
     public static async Task<Device> Device(APayContext db, string uuid, string username)
     {
         var device = await db.Devices.FirstOrDefaultAsync(x => x.device_uuid == uuid) ?? db.Devices.Add(new Device { device_uuid = uuid }).Entity;
-        device.username = username;
+        if (device.username != username)
+        {
+            (device.username, device.public_key) = (username, null);
+        }
         return device;
     }
 }
