@@ -81,6 +81,16 @@ public class MobileUserTests(ApiFactory _api) : IClassFixture<ApiFactory>
     }
 
     [Fact]
+    public async Task RegistrationWithoutEmailOrPhoneTakesNeither()
+    {
+        var bare = new { Username = "bare1", pin = "4321", security_answer = "Silva", front_image = "aW1n", back_image = "aW1n", selfie_image = "aW1n" };
+        Assert.Equal(200, await Status("/api/Mobile/user/register", bare));
+        Assert.Equal("[]", await Data("/api/Mobile/user/checkUniqueFields", new { Username = "newcomer" }, "taken"));
+        Assert.Equal(200, await Status("/api/Mobile/user/register", bare with { Username = "bare2" }));
+        Assert.Equal(404, await Status("/api/Mobile/user/pin-change-1", new { }));
+    }
+
+    [Fact]
     public async Task OtpNeedsATokenAndIsRefusedWrongUsedOrExpired()
     {
         var send = new { DeviceUuid = "otp-phone", token = "guess", dial_code = "+61", phone_no = "433333333" };

@@ -60,12 +60,12 @@ public class MobileUserService(APayContext _db, Messenger _messenger, IConfigura
 
     public async Task<BaseResponse> InitialPINChangeData(MobileInitialPINChangeRequest request)
     {
-        var user = await _db.AppUsers.FirstOrDefaultAsync(x => x.email == request.email);
+        var user = await ByEmail(request.email);
         var question = await _db.SecurityQuestions.FindAsync(user?.security_question_id ?? 0);
         return question == null ? MakerChecker.NotFound<AppUser>() : BaseResponse.Success(new { security_question_id = question.id, question.question });
     }
 
-    public async Task<BaseResponse> PINChange1(MobilePINChangeRequest1 request) => await _db.AppUsers.AnyAsync(x => x.email == request.email) ? await _messenger.SendCode(request.email, false) : MakerChecker.NotFound<AppUser>();
+    public async Task<BaseResponse> PINChange1(MobilePINChangeRequest1 request) => await ByEmail(request.email) != null ? await _messenger.SendCode(request.email, false) : MakerChecker.NotFound<AppUser>();
 
     public async Task<BaseResponse> PINChange2(MobilePINChangeRequest2 request)
     {
@@ -76,7 +76,7 @@ public class MobileUserService(APayContext _db, Messenger _messenger, IConfigura
     // The answer is checked before the code, so a wrong answer does not use up the code.
     public async Task<BaseResponse> PINChange3(MobilePINChangeRequest3 request)
     {
-        var user = await _db.AppUsers.FirstOrDefaultAsync(x => x.email == request.email);
+        var user = await ByEmail(request.email);
         if (user == null)
         {
             return MakerChecker.NotFound<AppUser>();
@@ -95,11 +95,14 @@ public class MobileUserService(APayContext _db, Messenger _messenger, IConfigura
         var checks = new (string Field, bool Taken)[]
         {
             ("username", await users.AnyAsync(x => x.username == request.Username)),
-            ("email", await users.AnyAsync(x => x.email == request.email)),
-            ("phone_no", await users.AnyAsync(x => x.dial_code == request.dial_code && x.phone_no == request.phone_no))
+            ("email", await ByEmail(request.email) != null),
+            ("phone_no", !string.IsNullOrWhiteSpace(request.phone_no) && await users.AnyAsync(x => x.dial_code == request.dial_code && x.phone_no == request.phone_no))
         };
         return checks.Where(x => x.Taken).Select(x => x.Field).ToList();
     }
+
+    // A user may register without an e-mail, so none finds no one.
+    private Task<AppUser> ByEmail(string email) => _db.AppUsers.FirstOrDefaultAsync(x => !string.IsNullOrWhiteSpace(email) && x.email == email);
 
     private async Task<BaseResponse> SetPin(AppUser user, string pin)
     {
