@@ -134,8 +134,13 @@ public class MobileSaveDeviceKeysRequest : MobileDeviceCheckRequest
 
 public class KycReSubmitRequest : BaseRequest, IKycImages
 {
+    [Required]
     public string front_image { get; set; }
+
+    [Required]
     public string back_image { get; set; }
+
+    [Required]
     public string selfie_image { get; set; }
 }
 
