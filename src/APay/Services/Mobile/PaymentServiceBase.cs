@@ -16,10 +16,11 @@ public abstract class PaymentServiceBase(APayContext db, IConfiguration configur
     // tran.remark saying why it failed.
     protected abstract Task<string> Fulfil(Transaction tran);
 
-    // The card amount and fee for an LKR amount, from the provider's approved currency rate.
+    // The card amount and fee for an LKR amount, from the approved currency rate of an approved, enabled provider.
     public async Task<BaseResponse> Approximate(long provider_id, string currency, decimal amount)
     {
-        var rate = await _db.IPGCurrencies.FirstOrDefaultAsync(x => x.provider_id == provider_id && x.currency_code == currency && x.status == Status.APPROVED);
+        var rate = await _db.IPGCurrencies.FirstOrDefaultAsync(x => x.provider_id == provider_id && x.currency_code == currency && x.status == Status.APPROVED
+            && _db.IPGProviders.Any(p => p.id == provider_id && p.status == Status.APPROVED && !p.disabled));
         if (rate == null || amount <= 0)
         {
             return BaseResponse.Error("No rate for this currency, or no amount", ResponseCode.E_2001);
