@@ -1,3 +1,4 @@
+using APay.Annotations;
 using APay.Services.Backend;
 using APay.Services.Mobile;
 using Microsoft.AspNetCore.Mvc;
@@ -20,6 +21,7 @@ namespace API.Controllers
             _mobileGeneralService = mobileGeneralService;
         }
 
+        [Authorize]
         [HttpGet("test")]
         public async Task<IActionResult> Index()
         {

@@ -159,7 +159,10 @@ public class MobileUserTests(ApiFactory _api) : IClassFixture<ApiFactory>
         await _api.Post("/api/Mobile/device/save", new { DeviceUuid = "d-1", Username = "someone", platform = "ios", push_token = "p-1" });
         Assert.Equal("True", await Data("/api/Mobile/device/check", new { DeviceUuid = "d-1", Username = "someone" }, "bound"));
         Assert.Equal("False", await Data("/api/Mobile/device/check", new { DeviceUuid = "d-1", Username = "else" }, "bound"));
-        Assert.Contains("\"sent\":true", await _api.CreateClient().GetStringAsync("/Test/test"));
+        var client = _api.CreateClient();
+        Assert.Equal(401, (int)(await client.GetAsync("/Test/test")).StatusCode);
+        client.DefaultRequestHeaders.Authorization = new("Bearer", await _api.BackendToken());
+        Assert.Contains("\"sent\":true", await client.GetStringAsync("/Test/test"));
     }
 
     private string MailedCode(string to)
