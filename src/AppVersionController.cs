@@ -20,11 +20,11 @@ namespace API.Controllers
     [Route("api/[controller]")]
     public class AppVersionController : ControllerBase
     {
-        private IAppVersionService _AppVsersionService;
+        private IAppVersionService _AppVersionService;
 
         public AppVersionController(IAppVersionService appVersionService, Logger_.NET_.Log log)
         {
-            _AppVsersionService = appVersionService;
+            _AppVersionService = appVersionService;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace API.Controllers
         [HttpPost("list")]
         public async Task<IActionResult> List (BaseRequest request)
         {
-            var result = await _AppVsersionService.List(request);
+            var result = await _AppVersionService.List(request);
             return new JsonResult(result) { StatusCode = result.StatusCode };
         }
 
@@ -46,7 +46,7 @@ namespace API.Controllers
         [HttpPost("create")]
         public async Task<IActionResult> Create(AppVersionCreateRequest request)
         {
-            var result = await _AppVsersionService.Create(request);
+            var result = await _AppVersionService.Create(request);
             return new JsonResult(result) { StatusCode = result.StatusCode };
         }
 
@@ -54,7 +54,7 @@ namespace API.Controllers
         [HttpPost("approve")]
         public async Task<IActionResult> Approve(ApprovalRequest request)
         {
-            var result = await _AppVsersionService.Approval(request);
+            var result = await _AppVersionService.Approval(request);
             return new JsonResult(result) { StatusCode = result.StatusCode };
         }
     }
