@@ -35,7 +35,7 @@ namespace API.Controllers
 
         [Authorize]
         [HttpPost("totalTransactionValues")]
-        public async Task<IActionResult> TotalCountsAndValues(DashboardGetTransactionRequest request)
+        public async Task<IActionResult> TotalTransactionValues(DashboardGetTransactionRequest request)
         {
             var result = await _dashBoardService.TotalTransactionValues(request);
             return new JsonResult(result) { StatusCode = result.StatusCode };
