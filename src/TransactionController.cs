@@ -138,7 +138,7 @@ namespace API.Controllers
         }
 
         [HttpPost("paymentCallback3DS")]
-        public async Task<BaseResponse> AddCardCallback([FromQuery(Name = "type")] string type, [FromQuery(Name = "id")] long id, [FromQuery(Name = "uid")] string uid)
+        public async Task<BaseResponse> PaymentCallback3DS([FromQuery(Name = "type")] string type, [FromQuery(Name = "id")] long id, [FromQuery(Name = "uid")] string uid)
         {
             string start = "==== 3DS PaymentCallback START ==== ";
             string end = "==== 3DS PaymentCallback END ==== ";
