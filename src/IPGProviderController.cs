@@ -35,8 +35,7 @@ namespace API.Controllers
         [HttpPost("list")]
         public async Task<IActionResult> List(BaseRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGProviderService.List(request);
+            var response = await _IPGProviderService.List(request);
 
             return new JsonResult(response)
             {
@@ -52,8 +51,7 @@ namespace API.Controllers
         [HttpPost("disable")]
         public async Task<IActionResult> EnableDisable(IPGProviderEnableDisableRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGProviderService.EnableDisable(request);
+            var response = await _IPGProviderService.EnableDisable(request);
 
             return new JsonResult(response)
             {
@@ -69,8 +67,7 @@ namespace API.Controllers
         [HttpPost("approve")]
         public async Task<IActionResult> Approval(ApprovalRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGProviderService.Approval(request);
+            var response = await _IPGProviderService.Approval(request);
 
             return new JsonResult(response)
             {
@@ -87,8 +84,7 @@ namespace API.Controllers
         [HttpPost("currency/list")]
         public async Task<IActionResult> CurrencyList(IPGCurrencyListRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGCurrencyService.List(request);
+            var response = await _IPGCurrencyService.List(request);
 
             return new JsonResult(response)
             {
@@ -105,8 +101,7 @@ namespace API.Controllers
         [HttpPost("currency/save")]
         public async Task<IActionResult> CurrencySave(IPGCurrencyCreateRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGCurrencyService.Save(request);
+            var response = await _IPGCurrencyService.Save(request);
 
             return new JsonResult(response)
             {
@@ -122,8 +117,7 @@ namespace API.Controllers
         [HttpPost("currency/approve")]
         public async Task<IActionResult> CurrencyApprove(ApprovalRequest request)
         {
-            var response = new BaseResponse();
-            response = await _IPGCurrencyService.Approval(request);
+            var response = await _IPGCurrencyService.Approval(request);
 
             return new JsonResult(response)
             {
